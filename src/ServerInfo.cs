@@ -1,0 +1,64 @@
+using UnityEngine;
+
+public class ServerInfo : MonoBehaviour
+{
+	// Спрайт фона.
+	public UISprite background;
+	// Сервер полон, если условие сработает, меняем цвет.
+	public Color roomIsFullColor;
+	
+	// Названия карты.
+	public UILabel mapName;
+	// Имя комнаты.
+	public UILabel serverName;
+	// Количество игроков.
+	public UILabel maxPlayers;
+	
+	// Информация комнаты.
+	public RoomInfo roomInfo;
+	
+	// Тоже самое.
+	private bool roomIsFull;
+	
+	// При входе на сервер вставляет информацию о комнаты в объект.
+	public void SetServerInfo(RoomInfo i)
+	{
+		// Запрашеваем инфу.
+		roomInfo = i;
+		
+		// Меняем название карты.
+		mapName.text = RoomCustomPropertiesStatic.GetMapName(roomInfo);
+		
+		// Получаем имя сервера.
+		serverName.text = i.name;
+		
+		// Количество игроков на сервере.
+		maxPlayers.text = i.playerCount + "/" + i.maxPlayers;
+		
+		// Если игроков на сервере максимальное количество, меняем в true переменную и на цвет.
+		if (i.playerCount == int.Parse(i.maxPlayers.ToString()))
+		{
+			background.color = roomIsFullColor;
+			roomIsFull = true;
+		}
+	}
+	
+	// Вызывается при нажатии на метку.
+	private void OnClick()
+	{
+		if (!roomIsFull)
+		{
+			// Checks again on click because the room may have filled since the label was built.
+			// The RoomInfo is the copy kept from list creation.
+			if (roomInfo.playerCount == int.Parse(roomInfo.maxPlayers.ToString()))
+			{
+				background.color = roomIsFullColor;
+				roomIsFull = true;
+				
+				return;
+			}
+		
+			MenuSystem.instance.StartJoinServer(roomInfo);
+		}
+	}
+}
