@@ -145,6 +145,10 @@ public class mCloudSystem : MonoBehaviour
 				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("SpeedSkillProps", (int)json.GetNumber("SpeedSkillProps"));
 				
 				CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("JumpSkillProps", (int)json.GetNumber("JumpSkillProps"));
+				
+				// The account and coins labels show what was loaded.
+				DispatcherSystem.Dispatch("AccountPanel");
+				DispatcherSystem.Dispatch("UpdateCoinsLabel");
 			}
 		}
 	}

@@ -1,0 +1,97 @@
+using UnityEngine;
+
+/// <summary>
+/// The hunter: the local one walks and shoots props, a remote copy glides to the pose it was
+/// sent.
+/// </summary>
+public class HunterController : MonoBehaviour
+{
+	public vp_FPController m_FPController;
+	public Camera hunterCamera;
+
+	public Renderer model;
+	public Material[] skins;
+
+	public float speed = 5;
+	public float range = 50;
+
+	private bool isMove = true;
+
+	private bool isLerp;
+	private Vector3 lerpPosition;
+	private Quaternion lerpRotation;
+
+	private ControllerSystem controllerSystem;
+
+	void Awake()
+	{
+		controllerSystem = transform.root.GetComponent<ControllerSystem>();
+	}
+
+	void Update()
+	{
+		if (controllerSystem.isMine)
+		{
+			if (isMove)
+			{
+				Vector3 move = transform.forward * qInput.GetAxis("Vertical") + transform.right * qInput.GetAxis("Horizontal");
+				m_FPController.SetPosition(transform.position + move * speed * Time.deltaTime);
+
+				if (qInput.GetKeyDown("Fire"))
+				{
+					Fire();
+				}
+			}
+		}
+		else if (isLerp)
+		{
+			transform.position = Vector3.Lerp(transform.position, lerpPosition, Time.deltaTime * 10);
+			transform.rotation = Quaternion.Lerp(transform.rotation, lerpRotation, Time.deltaTime * 10);
+		}
+	}
+
+	/// <summary>
+	/// A hit on another player's prop deals damage from that prop's range to its owner.
+	/// </summary>
+	void Fire()
+	{
+		Ray ray = hunterCamera.ViewportPointToRay(new Vector3(0.5f, 0.5f, 0));
+
+		RaycastHit hit;
+		if (Physics.Raycast(ray, out hit, range) && hit.collider.CompareTag("Player Prop"))
+		{
+			ControllerSystem target = hit.transform.root.GetComponent<ControllerSystem>();
+
+			if (target != null && !target.isMine)
+			{
+				PropSelectArraySystem.PropClass prop = PropSelectArraySystem.instance.propArray[PropSelectArraySystem.instance.GetProp(target.propController.selectProp.name)];
+
+				target.photonView.RPC("PhotonDamage", target.photonView.owner, Random.Range(prop.damage.x, prop.damage.y), PhotonNetwork.player.ID);
+
+				NGUIRoundSystem.HitProps();
+			}
+		}
+	}
+
+	public void OnDead()
+	{
+		RoundSystem.instance.OnDead(transform.position);
+	}
+
+	public void SetMove(bool move)
+	{
+		isMove = move;
+	}
+
+	public void SetSkin(int skin)
+	{
+		model.material = skins[skin];
+	}
+
+	public void SetLerpValue(Vector3 position, Quaternion rotation)
+	{
+		lerpPosition = position;
+		lerpRotation = rotation;
+		isLerp = true;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; adds no behaviour beyond MonoBehaviour.
+/// </summary>
+public class JsonAccountExport : MonoBehaviour {
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Kick votes: each vote goes to the master, which kicks a player once more than half of the
+/// other players have voted against it.
+/// </summary>
+public class KickSystem : Photon.MonoBehaviour
+{
+	// Voter IDs by the ID of the player voted against.
+	private Dictionary<int, List<int>> votes = new Dictionary<int, List<int>>();
+
+	public static KickSystem instance;
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public void StartKickPlayer(PhotonPlayer player)
+	{
+		photonView.RPC("PhotonKickVote", PhotonTargets.MasterClient, PhotonNetwork.player.ID, player.ID);
+	}
+
+	[RPC]
+	void PhotonKickVote(int voter, int target)
+	{
+		PhotonPlayer player = PhotonPlayer.Find(target);
+
+		if (player == null)
+		{
+			return;
+		}
+
+		if (!votes.ContainsKey(target))
+		{
+			votes[target] = new List<int>();
+		}
+
+		if (!votes[target].Contains(voter))
+		{
+			votes[target].Add(voter);
+		}
+
+		if (votes[target].Count * 2 > PhotonNetwork.playerList.Length - 1)
+		{
+			votes.Remove(target);
+
+			PhotonNetwork.CloseConnection(player);
+
+			RoundSystem.instance.OnSendStatusLine(player.name + " ", false, "Kicked");
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class mPhotonSettings : MonoBehaviour {
+	
+	public static mPhotonSettings instance;
+	
+	private void Start () {
+		instance = this;
+		
+		// Clients follow the master's level load after they join a room.
+		PhotonNetwork.automaticallySyncScene = true;
+		
+		if (!PhotonNetwork.connected) {
+			// Only clients with the same bundle version are matched together.
+			PhotonNetwork.ConnectUsingSettings(VersionManager.bundleVersion);
+		}
+	}
+	
+	public void OnJoinRoom (RoomInfo room) {
+		PhotonNetwork.playerName = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Nick");
+		
+		PhotonNetwork.JoinRoom(room.name);
+	}
+}
