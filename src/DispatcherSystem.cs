@@ -3,7 +3,8 @@ using UnionAssets.FLE;
 
 /// <summary>
 /// Named events between scripts: listeners are added by name and Dispatch calls every listener of
-/// that name. Listeners are never removed.
+/// that name. Scripts never remove theirs, so a listener whose object was destroyed (a scene
+/// loaded since) is dropped here.
 /// </summary>
 public static class DispatcherSystem
 {
@@ -35,6 +36,8 @@ public static class DispatcherSystem
 		// Copies, so a listener added while dispatching waits for the next dispatch.
 		if (listeners.ContainsKey(name))
 		{
+			listeners[name].RemoveAll(listener => IsDestroyed(listener.Target));
+
 			foreach (EventHandlerFunction listener in listeners[name].ToArray())
 			{
 				listener();
@@ -43,10 +46,17 @@ public static class DispatcherSystem
 
 		if (dataListeners.ContainsKey(name))
 		{
+			dataListeners[name].RemoveAll(listener => IsDestroyed(listener.Target));
+
 			foreach (DataEventHandlerFunction listener in dataListeners[name].ToArray())
 			{
 				listener(new CEvent(name));
 			}
 		}
+	}
+
+	private static bool IsDestroyed(object target)
+	{
+		return target is UnityEngine.Object && (UnityEngine.Object)target == null;
 	}
 }

@@ -26,7 +26,20 @@ public class UISprite : UIWidget
 
 public class UIInput : MonoBehaviour
 {
-	public string value = "";
+	public UILabel label;
+	[SerializeField] string mValue = "";
+
+	// The label shows what was typed.
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			mValue = value;
+			if (label != null)
+				label.text = value;
+		}
+	}
 }
 
 public class UIProgressBar : MonoBehaviour

@@ -16,6 +16,8 @@ namespace UnityEngine
 		public static event Action<string> LevelLoading;
 		public static Action<string> MapBuilder;
 		public static float clockRate = 1;
+		// Every exception a message, coroutine or event handler threw since the last Reset.
+		public static List<string> errors = new List<string>();
 
 		public static void Step()
 		{
@@ -33,6 +35,7 @@ namespace UnityEngine
 		{
 			Engine.Reset();
 			clockRate = 1;
+			errors.Clear();
 			Raise(Resetting, "Host.Resetting");
 		}
 
@@ -147,7 +150,9 @@ namespace UnityEngine
 			string text = e.ToString();
 			int cut = text.IndexOf("\n   at InvokeStub_");
 			if (cut < 0) cut = text.IndexOf("\n   at System.Reflection.");
-			Console.WriteLine("Exception in " + where + ": " + (cut > 0 ? text.Substring(0, cut) : text));
+			text = "Exception in " + where + ": " + (cut > 0 ? text.Substring(0, cut) : text);
+			Host.errors.Add(text);
+			Console.WriteLine(text);
 		}
 
 		// ---- frame loop

@@ -1,0 +1,202 @@
+// The map a downloaded bundle holds and the prefabs "UI/UI Root Game", "GameSystem" and "Player".
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Game
+{
+	// Any scene a loaded bundle lists: a few props, the spawn points, a dead zone and a spawn zone.
+	static void BuildMap(string name)
+	{
+		GameObject map = Make(name);
+		map.AddComponent<SceneRoot>();
+		List<GameObject> props = new List<GameObject>();
+		foreach (string p in new[] { "Barrel", "Crate", "Bench", "Lamp" })
+		{
+			GameObject g = Make(p, map);
+			g.transform.position = new Vector3(props.Count * 4 - 6, 0, 5);
+			g.AddComponent<Collider>();
+			props.Add(g);
+		}
+		ScenePropsList list = map.AddComponent<ScenePropsList>();
+		list.props = props.ToArray();
+		list.maxDisableProps = 1;
+		Make("SpawnHunter", map).transform.position = new Vector3(0, 1, -10);
+		Make("SpawnProp", map).transform.position = new Vector3(0, 1, 10);
+		GameObject dead = Make("DeadZone", map);
+		dead.transform.position = new Vector3(0, -50, 0);
+		dead.transform.localScale = new Vector3(500, 1, 500);
+		dead.AddComponent<Collider>().isTrigger = true;
+		dead.AddComponent<DeadTrigger>();
+		GameObject spawn = Make("SpawnZone", map);
+		spawn.transform.position = new Vector3(0, 0, -30);
+		spawn.AddComponent<Collider>().isTrigger = true;
+		spawn.AddComponent<SpawnTrigger>();
+
+		qSoundManager sounds = Make("SoundManager", map).AddComponent<qSoundManager>();
+		sounds.soundObject = soundObject;
+		qSoundManager.SoundClass laughter = new qSoundManager.SoundClass { name = "PropLaughter" };
+		laughter.clips = new[] { AudioClip.Create("PropLaughter", 88200, 1, 44100, false) };
+		sounds.soundList.Add(laughter);
+
+		// A client that joins gets the master's scene object (the master makes it in LevelWasLoaded).
+		if (PhotonNetwork.inRoom && !PhotonNetwork.isMasterClient)
+			PhotonServer.InstantiateFor(null, "GameSystem", Vector3.zero, Quaternion.identity);
+	}
+
+	static GameObject soundObject;
+
+	// What qSoundManager clones to play a sound.
+	static GameObject BuildSoundObject()
+	{
+		GameObject g = Host.CreatePrefab("SoundObject");
+		g.AddComponent<AudioSource>();
+		g.AddComponent<qSoundObject>();
+		return g;
+	}
+
+	// The in-game UI: HUD, status lines, scoreboard, kick panel, pause.
+	static GameObject BuildUIRootGame()
+	{
+		GameObject ui = Host.CreatePrefab("UI Root Game");
+		GameObject hud = Make("HUD", ui);
+		UILabel team = Label("TeamLabel", hud);
+		UILabel time = Label("TimeLabel", hud);
+		time.gameObject.SetActive(false);
+		UILabel health = Label("HealthLabel", hud);
+		health.gameObject.SetActive(false);
+		GameObject wait = Hide(Panel("WaitSprite", hud));
+		wait.AddComponent<UISprite>();
+		UILabel playerName = Label("PlayerNameLabel", hud);
+		UISprite hit = Make("HitSprite", hud).AddComponent<UISprite>();
+		hit.alpha = 0;
+		GameObject hunterControls = Hide(Panel("HunterControls", hud));
+		GameObject propControls = Hide(Panel("PropControls", hud));
+		GameObject spectateControls = Hide(Panel("SpectateControls", hud));
+
+		GameObject lines = Make("StatusLines", ui);
+		UILabel line = Label("StatusLine", lines);
+		line.gameObject.SetActive(false);
+		StatusGUISystem status = lines.AddComponent<StatusGUISystem>();
+		status.target = line.gameObject;
+		status.parent = lines.transform;
+
+		GameObject stats = Make("Statistics", ui);
+		GameObject board = Hide(Panel("Scoreboard", stats));
+		GameObject info = Hide(Make("PlayerInfo", stats));
+		StatisticsPlayerInfo row = info.AddComponent<StatisticsPlayerInfo>();
+		row.playerName = Label("PlayerName", info);
+		row.deaths = Label("Deaths", info);
+		row.ping = Label("Ping", info);
+		StatisticsPlayersPanel panel = stats.AddComponent<StatisticsPlayersPanel>();
+		panel.root = board;
+		panel.playerInfo = info;
+		panel.serverName = Label("ServerName", board);
+		panel.players = Label("PlayersCount", board);
+		panel.round = Label("Round", board);
+		panel.hunterLabel = Label("Hunters", board, "Hunters").transform;
+		panel.propsLabel = Label("Props", board, "Props").transform;
+
+		GameObject kick = Hide(Panel("Kick", ui));
+		UILabel kickRow = Label("KickRow", kick);
+		kickRow.gameObject.SetActive(false);
+		KickGUISystem kicks = kick.AddComponent<KickGUISystem>();
+		kicks.target = kickRow.gameObject;
+		kicks.parent = kick.transform;
+		kicks.labels = new List<GameObject>();
+		NGUISetActive open = Make("KickButton", hud).AddComponent<NGUISetActive>();
+		open.gameObject.AddComponent<UILabel>().text = "Kick";
+		open.Activate = new[] { kick };
+		open.Deactivate = new GameObject[0];
+		NGUISetActive close = Make("KickClose", kick).AddComponent<NGUISetActive>();
+		close.gameObject.AddComponent<UILabel>().text = "Close";
+		close.Activate = new GameObject[0];
+		close.Deactivate = new[] { kick };
+
+		ui.AddComponent<SceneRoot>();
+		NGUIRoundSystem round = ui.AddComponent<NGUIRoundSystem>();
+		round.healthLabel = health;
+		round.timeLabel = time;
+		round.teamLabel = team;
+		round.waitSprite = wait;
+		round.hunterController = hunterControls;
+		round.propController = propControls;
+		round.spectateCameraController = spectateControls;
+		round.playerNameLabel = playerName;
+		round.hitSprite = hit;
+		PauseSystem pause = ui.AddComponent<PauseSystem>();
+		ui.AddComponent<SpeedHackInGame>();
+		Button("ExitButton", hud, "Exit", pause, "OnExit");
+		return ui;
+	}
+
+	// The round's networked scene object, with the prop shapes a prop can take.
+	static GameObject BuildGameSystem()
+	{
+		GameObject gs = Host.CreatePrefab("GameSystem");
+		gs.AddComponent<SceneRoot>();
+		gs.AddComponent<PhotonView>();
+		RoundSystem round = gs.AddComponent<RoundSystem>();
+		gs.AddComponent<MoneySystem>().roundSystem = round;
+		gs.AddComponent<ControllersList>();
+		gs.AddComponent<RoundOthers>();
+		gs.AddComponent<RoundPropsSetActive>();
+		gs.AddComponent<KickSystem>();
+		PropSelectArraySystem shapes = gs.AddComponent<PropSelectArraySystem>();
+		shapes.propArray.Add(Shape("Barrel", new Vector2(10, 20)));
+		shapes.propArray.Add(Shape("Crate", new Vector2(15, 25)));
+		shapes.propArray.Add(Shape("Bench", new Vector2(20, 30)));
+		return gs;
+	}
+
+	static PropSelectArraySystem.PropClass Shape(string name, Vector2 damage)
+	{
+		GameObject prop = Host.CreatePrefab(name);
+		prop.tag = "Player Prop";
+		prop.AddComponent<PropScene>().nameProp = name;
+		prop.AddComponent<Collider>();
+		return new PropSelectArraySystem.PropClass { name = name, prop = prop, damage = damage };
+	}
+
+	// The player: the prop controller on the root (its RPCs are on the view's object), and the
+	// hunter, prop and spectate-camera parts as inactive children.
+	static GameObject BuildPlayer()
+	{
+		GameObject player = Host.CreatePrefab("Player");
+		GameObject hunter = Hide(Make("Hunter", player));
+		hunter.tag = "Player";
+		GameObject hunterCam = Make("HunterCamera", hunter);
+		GameObject prop = Hide(Make("Prop", player));
+		GameObject spectate = Hide(Make("SpectateCamera", player));
+
+		hunter.AddComponent<Collider>();
+		HunterController hc = hunter.AddComponent<HunterController>();
+		hc.m_FPController = hunter.AddComponent<vp_FPController>();
+		hc.model = hunter.AddComponent<Renderer>();
+		hc.skins = new Material[13];
+		for (int i = 0; i < hc.skins.Length; i++) hc.skins[i] = new Material("Skin" + i);
+		hc.hunterCamera = hunterCam.AddComponent<Camera>();
+		ShowPlayerName hunterName = hunterCam.AddComponent<ShowPlayerName>();
+		hunterName.player = ShowPlayerName.PlayerEnum.Hunter;
+		hunterName.cam = hc.hunterCamera;
+		prop.AddComponent<PropGrounded>();
+		prop.AddComponent<PhotonView>();
+		prop.AddComponent<PropLaughter>();
+		ShowPlayerName spectateName = spectate.AddComponent<ShowPlayerName>();
+		spectateName.player = ShowPlayerName.PlayerEnum.Spectate;
+		spectateName.cam = spectate.AddComponent<Camera>();
+		SpectateCamera sc = spectate.AddComponent<SpectateCamera>();
+
+		player.AddComponent<SceneRoot>();
+		player.AddComponent<PhotonView>();
+		ControllerSystem cs = player.AddComponent<ControllerSystem>();
+		cs.hunter = hunter;
+		cs.hunterController = hc;
+		cs.prop = prop;
+		cs.propController = player.AddComponent<PropController>();
+		cs.spectateCamera = spectate;
+		cs.spectateCameraController = sc;
+		player.AddComponent<Rigidbody>();
+		player.AddComponent<OnAwakePhysicsSettings>();
+		return player;
+	}
+}

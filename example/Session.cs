@@ -1,0 +1,214 @@
+// Typed lines that stand for what a player does, each followed by what changed on screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public class Session
+{
+	class Item
+	{
+		public Component key;
+		public bool panel;
+		public string path, name, text;
+	}
+
+	TextWriter output;
+	List<Item> last;
+	string scene;
+	bool quit;
+
+	public Session(TextWriter output)
+	{
+		this.output = output;
+		last = Snap();
+		scene = Application.loadedLevelName;
+	}
+
+	bool Done { get { return quit || Application.isQuit; } }
+
+	// Runs one line; false once the session is over (quit, or the game called Application.Quit).
+	public bool Do(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#")) return !Done;
+		int sp = line.IndexOf(' ');
+		string cmd = sp < 0 ? line : line.Substring(0, sp);
+		string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+		string error;
+		try
+		{
+			error = Run(cmd, rest);
+		}
+		catch (Exception e)
+		{
+			error = e.Message;
+		}
+		if (error != null) output.WriteLine("error: " + error);
+		else if (cmd == "show") Show();
+		else if (cmd != "quit") Report();
+		return !Done;
+	}
+
+	string Run(string cmd, string rest)
+	{
+		switch (cmd)
+		{
+			case "quit":
+				quit = true;
+				return null;
+			case "show":
+				return null;
+			case "click":
+				GameObject g = GameObject.Find(rest);
+				if (g == null) return "no active object '" + rest + "'";
+				g.SendMessage("OnClick");
+				break;
+			case "call":
+				string error = Call(rest);
+				if (error != null) return error;
+				break;
+			case "type":
+				int sp = rest.IndexOf(' ');
+				GameObject field = GameObject.Find(sp < 0 ? rest : rest.Substring(0, sp));
+				UIInput input = field == null ? null : field.GetComponent<UIInput>();
+				if (input == null) return "no active input '" + rest + "'";
+				input.value = sp < 0 ? "" : rest.Substring(sp + 1);
+				if (field.GetComponent<UILabel>() != null) field.GetComponent<UILabel>().text = input.value;
+				break;
+			case "key":
+				qInput.SetKey(rest);
+				Host.Step();
+				qInput.SetKeyUp(rest);
+				break;
+			case "wait":
+				Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+				return null;
+			case "load":
+				Application.LoadLevel(rest);
+				break;
+			case "room":
+				int last = rest.LastIndexOf(' ');
+				if (last < 0) return "usage: room NAME MAP";
+				string map = rest.Substring(last + 1);
+				ExitGames.Client.Photon.Hashtable props = Game.MapProperties(map);
+				if (props == null) return "no map '" + map + "' in JsonMaps.json";
+				PhotonServer.AddRoom(rest.Substring(0, last), map, 10, props, 1);
+				break;
+			case "join":
+				if (!PhotonNetwork.inRoom) return "not in a room";
+				PhotonServer.AddPlayer(rest);
+				break;
+			default:
+				return "unknown command '" + cmd + "' (click, call, type, key, wait, show, load, room, join, quit)";
+		}
+		for (int i = 0; i < 2 && !Done; i++) Host.Step();
+		return null;
+	}
+
+	// "Type.Method [arg]": the static method, else the method on the first active component of that type.
+	static string Call(string rest)
+	{
+		int sp = rest.IndexOf(' ');
+		string target = sp < 0 ? rest : rest.Substring(0, sp);
+		string arg = sp < 0 ? null : rest.Substring(sp + 1);
+		int dot = target.LastIndexOf('.');
+		if (dot < 0) return "usage: call Type.Method [arg]";
+		string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+		Type type = null;
+		foreach (System.Reflection.Assembly asm in new[] { typeof(MenuSystem).Assembly, typeof(Host).Assembly, typeof(PhotonNetwork).Assembly, typeof(Game).Assembly })
+		{
+			foreach (Type t in asm.GetTypes())
+			{
+				if (type == null && (t.Name == typeName || t.FullName == typeName)) type = t;
+			}
+		}
+		if (type == null) return "no type '" + typeName + "'";
+		if (Game.Call(type, null, method, arg)) return null;
+		Component c = Game.FindComponent(type);
+		if (c == null) return "no active " + typeName;
+		return Game.Call(type, c, method, arg) ? null : "no method " + target + (arg == null ? "()" : "(arg)");
+	}
+
+	// Every panel and label on screen.
+	public void Show()
+	{
+		last = Snap();
+		scene = Application.loadedLevelName;
+		output.WriteLine("scene " + scene);
+		foreach (Item i in last) output.WriteLine(Line(i, true));
+	}
+
+	void Report()
+	{
+		List<Item> now = Snap();
+		List<string> lines = new List<string>();
+		bool loaded = Application.loadedLevelName != scene;
+		if (loaded) lines.Add("scene " + Application.loadedLevelName);
+		Dictionary<Component, Item> before = new Dictionary<Component, Item>(), after = new Dictionary<Component, Item>();
+		foreach (Item i in last) before[i.key] = i;
+		foreach (Item i in now) after[i.key] = i;
+		List<string> gone = new List<string>();
+		foreach (Item i in last)
+		{
+			// Not the labels of a panel just hidden, nor what a scene load destroyed.
+			if (after.ContainsKey(i.key) || (loaded && i.key == null) || gone.Exists(p => i.path.StartsWith(p + "/"))) continue;
+			if (i.panel) gone.Add(i.path);
+			lines.Add(Line(i, false));
+		}
+		foreach (Item i in now)
+		{
+			Item old;
+			if (!before.TryGetValue(i.key, out old) || old.text != i.text) lines.Add(Line(i, true));
+		}
+		if (lines.Count == 0) lines.Add("(nothing changed)");
+		foreach (string l in lines) output.WriteLine(l);
+		last = now;
+		scene = Application.loadedLevelName;
+	}
+
+	static string Line(Item i, bool shown)
+	{
+		if (i.panel) return "panel " + i.name + (shown ? " shown" : " hidden");
+		return "label " + i.name + (shown ? ": " + i.text : " hidden");
+	}
+
+	// Visible = active and not parked off screen (x beyond 1000); labels also need text and alpha.
+	static List<Item> Snap()
+	{
+		List<Item> list = new List<Item>();
+		foreach (GameObject root in Game.Roots()) Walk(root.transform, "", list);
+		foreach (Item i in list)
+		{
+			string[] parts = i.path.Split('/');
+			i.name = i.path.Substring(1);
+			for (int n = 1; n < parts.Length; n++)
+			{
+				string suffix = string.Join("/", parts, parts.Length - n, n);
+				if (list.FindAll(o => o.panel == i.panel && o.path.EndsWith("/" + suffix) && o.path != i.path).Count == 0)
+				{
+					i.name = suffix;
+					break;
+				}
+			}
+		}
+		return list;
+	}
+
+	static void Walk(Transform t, string path, List<Item> list)
+	{
+		GameObject g = t.gameObject;
+		if (!g.activeSelf) return;
+		path += "/" + g.name;
+		if (t.position.x <= 1000)
+		{
+			ScreenPanel p = g.GetComponent<ScreenPanel>();
+			if (p != null) list.Add(new Item { key = p, panel = true, path = path });
+			UILabel l = g.GetComponent<UILabel>();
+			if (l != null && l.enabled && !string.IsNullOrEmpty(l.text) && l.alpha > 0.01f)
+				list.Add(new Item { key = l, path = path, text = l.text.Trim().Replace("\r", "").Replace("\n", " / ") });
+		}
+		foreach (Transform child in t) Walk(child, path, list);
+	}
+}
