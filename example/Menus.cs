@@ -129,6 +129,7 @@ public static partial class Game
 		cs.serverName = InputField("ServerNameInput", create);
 		cs.maxPlayers = 10;
 		cs.maxPlayersLabel = Label("MaxPlayersLabel", create, "10");
+		Make("MaxPlayersSlider", create).AddComponent<UISlider>().onChange.Add(new EventDelegate(cs.SetMaxPlayers));
 
 		FPSMeter fps = Make("FPSMeter", ui).AddComponent<FPSMeter>();
 		fps.label = Label("FPSLabel", fps.gameObject);

@@ -30,7 +30,7 @@ public class BadWordSystem : MonoBehaviour {
 			GetList();
 
 		for (int i = 0; i < list.Count; i++)
-			s = System.Text.RegularExpressions.Regex.Replace(s, list[i], CreateBlockWord(list[i].Length), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			s = System.Text.RegularExpressions.Regex.Replace(s, list[i], CreateBlockWord(list[i].Length).Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
 		return s;
 	}
