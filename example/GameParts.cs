@@ -71,6 +71,9 @@ public static partial class Game
 		hit.alpha = 0;
 		GameObject hunterControls = Hide(Panel("HunterControls", hud));
 		GameObject propControls = Hide(Panel("PropControls", hud));
+		// The laugh button acts for the local prop (ControllerSystem.instance), so it sits on its controls.
+		propControls.AddComponent<PhotonView>();
+		propControls.AddComponent<PropLaughter>();
 		GameObject spectateControls = Hide(Panel("SpectateControls", hud));
 
 		GameObject lines = Make("StatusLines", ui);
@@ -179,8 +182,6 @@ public static partial class Game
 		hunterName.player = ShowPlayerName.PlayerEnum.Hunter;
 		hunterName.cam = hc.hunterCamera;
 		prop.AddComponent<PropGrounded>();
-		prop.AddComponent<PhotonView>();
-		prop.AddComponent<PropLaughter>();
 		ShowPlayerName spectateName = spectate.AddComponent<ShowPlayerName>();
 		spectateName.player = ShowPlayerName.PlayerEnum.Spectate;
 		spectateName.cam = spectate.AddComponent<Camera>();

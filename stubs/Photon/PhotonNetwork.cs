@@ -37,6 +37,7 @@ public static class PhotonNetwork
 		{
 			Forget();
 			PhotonServer.rpcLog.Clear();
+			PhotonServer.rpcArgs.Clear();
 		};
 	}
 

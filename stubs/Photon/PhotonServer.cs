@@ -6,6 +6,8 @@ using UnityEngine;
 public static class PhotonServer
 {
 	public static List<string> rpcLog = new List<string>();
+	// The arguments of each RPC in rpcLog, at the same index.
+	public static List<object[]> rpcArgs = new List<object[]>();
 
 	public static RoomInfo AddRoom(string name, string level, int maxPlayers, Hashtable props, int players)
 	{

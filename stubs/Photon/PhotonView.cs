@@ -41,6 +41,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		PhotonServer.rpcLog.Add(methodName + "->" + target);
+		PhotonServer.rpcArgs.Add(parameters);
 		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient))
 			Execute(methodName, parameters);
 	}
@@ -48,6 +49,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
 	{
 		PhotonServer.rpcLog.Add(methodName + "->" + (targetPlayer == null ? "null" : targetPlayer.name));
+		PhotonServer.rpcArgs.Add(parameters);
 		if (targetPlayer != null && targetPlayer == PhotonNetwork.player)
 			Execute(methodName, parameters);
 	}
