@@ -192,6 +192,27 @@ public class RoundTests : GameTest
 	}
 
 	[Fact]
+	public void JoinerWatchesRoundOn()
+	{
+		Game.Register();
+		Application.LoadLevel("mMenu");
+		Host.Run(0.5f);
+		RoomInfo room = PhotonServer.AddRoom("Arena", "Forest", 10, Game.MapProperties("Forest"), 2);
+		AssetBundleSystem.OnSetBundle(AssetBundle.CreateFromMemoryImmediate(System.Text.Encoding.UTF8.GetBytes("Forest")));
+		mPhotonSettings.instance.OnJoinRoom(room);
+		// A round is on in the room this player joins.
+		PhotonNetwork.room.SetCustomProperties(new Hashtable { { "startTime", (float)PhotonNetwork.time - 5 } });
+		foreach (PhotonPlayer p in PhotonNetwork.otherPlayers)
+			p.SetCustomProperties(new Hashtable { { "team", Team.Prop } });
+		Host.Run(0.5f);
+		Assert.Equal("Forest", Application.loadedLevelName);
+		Assert.Equal(ControllerSystem.ActiveControllerEnum.SpectateCamera, ControllerSystem.instance.activeController);
+		Assert.True(ControllerSystem.instance.spectateCamera.activeSelf);
+		Assert.Equal("0:09", NGUIRoundSystem.instance.timeLabel.text);
+		Assert.True(NGUIRoundSystem.instance.timeLabel.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void KickVote()
 	{
 		ControllerSystem[] copies = InMap(Team.Prop, "Bob", "Ann");
