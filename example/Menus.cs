@@ -101,6 +101,10 @@ public static partial class Game
 		sens.sliderY = Make("SensitivityYSlider", settings).AddComponent<UISlider>();
 		sens.labelX = Label("SensitivityX", settings);
 		sens.labelY = Label("SensitivityY", settings);
+		// The sliders' change hooks, as the inspector wires them.
+		graphics.slider.onChange.Add(new EventDelegate(() => graphics.SaveGraphics(graphics.slider.value)));
+		sens.sliderX.onChange.Add(new EventDelegate(() => sens.X(sens.sliderX.value)));
+		sens.sliderY.onChange.Add(new EventDelegate(() => sens.Y(sens.sliderY.value)));
 		NGUIToggle toggle = Make("FPSToggle", settings).AddComponent<NGUIToggle>();
 		toggle.prefsName = "FPS Meter";
 		toggle.defaultBool = true;
