@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text.Json;
 using UnityEngine;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
@@ -29,19 +28,17 @@ public static partial class Game
 	// The room properties of a map in JsonMaps.json (name, url, version triples), or null.
 	public static Hashtable MapProperties(string map)
 	{
-		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(JsonMapsPath)))
+		Boomlagoon.JSON.JSONArray json = Boomlagoon.JSON.JSONArray.Parse(File.ReadAllText(JsonMapsPath));
+		for (int g = 0; g < json.Length; g++)
 		{
-			foreach (JsonElement group in doc.RootElement.EnumerateArray())
+			for (int i = 0; i + 2 < json[g].Array.Length; i += 3)
 			{
-				for (int i = 0; i + 2 < group.GetArrayLength(); i += 3)
-				{
-					if (group[i].GetString() != map) continue;
-					Hashtable props = new Hashtable();
-					props["mapName"] = map;
-					props["mapUrl"] = group[i + 1].GetString();
-					props["mapVersion"] = group[i + 2].GetInt32();
-					return props;
-				}
+				if (json[g].Array[i].Str != map) continue;
+				Hashtable props = new Hashtable();
+				props["mapName"] = map;
+				props["mapUrl"] = json[g].Array[i + 1].Str;
+				props["mapVersion"] = (int)json[g].Array[i + 2].Number;
+				return props;
 			}
 		}
 		return null;
