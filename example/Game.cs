@@ -16,8 +16,10 @@ public static partial class Game
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("WWW_ROOT")))
 			Environment.SetEnvironmentVariable("WWW_ROOT", Path.Combine(AppContext.BaseDirectory, "www"));
+		Host.RegisterScene("Start", 0, BuildStart);
 		Host.RegisterScene("mMenu", 1, BuildMMenu);
 		Host.RegisterScene("Menu", 2, BuildMenu);
+		Host.RegisterScene("Logo", 3, BuildLogo);
 		Host.MapBuilder = BuildMap;
 		soundObject = BuildSoundObject();
 		Host.RegisterPrefab("UI/UI Root Game", BuildUIRootGame());

@@ -1,4 +1,4 @@
-// The start: loads the m-prefixed menu (or the scene named on the command line) and plays typed lines.
+// The start: loads the start scene (or the scene named on the command line) and plays typed lines.
 using System;
 using UnityEngine;
 
@@ -8,10 +8,13 @@ public static class Program
 	{
 		Host.Reset();
 		Game.Register();
-		Application.LoadLevel(args.Length > 0 ? args[0] : "mMenu");
-		Host.Run(0.5f);
+		if (args.Length > 0)
+			Application.LoadLevel(args[0]);
+		else
+			Application.LoadLevel(0);
+		Host.Run(args.Length > 0 ? 0.5f : 2);
 		if (!Console.IsInputRedirected)
-			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | key NAME | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
+			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | alert BUTTON | key NAME | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
 		Session session = new Session(Console.Out);
 		session.Show();
 		string line;

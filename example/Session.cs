@@ -77,6 +77,10 @@ public class Session
 				input.value = sp < 0 ? "" : rest.Substring(sp + 1);
 				if (field.GetComponent<UILabel>() != null) field.GetComponent<UILabel>().text = input.value;
 				break;
+			case "alert":
+				if (AndroidNativeFunctions.alert == null) return "no open alert";
+				AndroidNativeFunctions.PressButton((DialogInterface)Enum.Parse(typeof(DialogInterface), rest));
+				break;
 			case "key":
 				qInput.SetKey(rest);
 				Host.Step();
@@ -101,7 +105,7 @@ public class Session
 				PhotonServer.AddPlayer(rest);
 				break;
 			default:
-				return "unknown command '" + cmd + "' (click, call, type, key, wait, show, load, room, join, quit)";
+				return "unknown command '" + cmd + "' (click, call, type, alert, key, wait, show, load, room, join, quit)";
 		}
 		for (int i = 0; i < 2 && !Done; i++) Host.Step();
 		return null;

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using AppodealAds.Unity.Api;
 using Xunit;
@@ -7,79 +9,70 @@ using static DialogInterface;
 public class StartupTests : GameTest
 {
 	const string Ip = "api.ipify.org/index.html";
-	int logos;
 
-	public StartupTests()
+	// The game's start scene (the shipped address ranges) while the address lookup serves address (null: it fails).
+	static void Start(string address, Action run)
 	{
-		Host.RegisterScene("Logo", 0, () => logos++);
-	}
-
-	// Packed address ranges: 1.0.0.0-1.255.255.255 and 192.168.0.0-192.168.255.255.
-	static GDPR Gdpr(bool run = true)
-	{
-		GDPR g = new GameObject("GDPR").AddComponent<GDPR>();
-		g.countries = new TextAsset("16777216-33554431\n3232235520-3232301055");
-		if (run)
-		{
-			Host.Run(0.1f);
-		}
-		return g;
-	}
-
-	[Fact]
-	public void GdprAsksInListedCountry()
-	{
+		Game.Register();
 		Served.Run(() =>
 		{
-			Gdpr();
-			Assert.StartsWith("Info: ", alert);
-			PressButton(Negative);
-			Assert.True(Application.isQuit);
-			Assert.Equal(0, PlayerPrefs.GetInt("GDPR"));
-			Assert.Equal(0, logos);
-			Gdpr();
-			PressButton(Positive);
-			Assert.Equal(1, PlayerPrefs.GetInt("GDPR"));
-			Assert.Equal(1, logos);
-		}, Ip, "192.168.1.5");
+			Application.LoadLevel(0);
+			run();
+		}, address == null ? new string[0] : new[] { Ip, address });
 	}
 
 	[Fact]
-	public void GdprSettledWithoutAsking()
+	public void ConsentAskedInListedRange()
 	{
-		Served.Run(() => Gdpr(), Ip, "8.8.8.8");
+		Start("203.0.113.7", () => Host.Run(0.1f));
+		Assert.StartsWith("Info: ", alert);
+		PressButton(Negative);
+		Assert.True(Application.isQuit);
+		Assert.Equal(0, PlayerPrefs.GetInt("GDPR"));
+		Assert.Equal("Start", Application.loadedLevelName);
+		Start("203.0.113.7", () => Host.Run(0.1f));
+		PressButton(Positive);
+		Assert.Equal(1, PlayerPrefs.GetInt("GDPR"));
+		Host.Run(1.1f);
+		Assert.Equal("mMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ConsentSettledWithoutAsking()
+	{
+		Start("127.0.0.1", () => Host.Run(0.1f));
 		Assert.Null(alert);
 		Assert.Equal(1, PlayerPrefs.GetInt("GDPR"));
-		Assert.Equal(1, logos);
-		Gdpr(false);
-		Host.Step();
-		Assert.Equal(2, logos);
-		// The address cannot be fetched: on to the logo, still unsettled.
+		Assert.Equal("Logo", Application.loadedLevelName);
+		// Settled: on at once, with no lookup. The lookup fails: on, still unsettled.
+		Start(null, Host.Step);
+		Assert.Equal("Logo", Application.loadedLevelName);
 		PlayerPrefs.DeleteKey("GDPR");
-		Served.Run(() => Gdpr());
-		Assert.Equal(3, logos);
+		Start(null, Host.Step);
+		Assert.Equal("Start", Application.loadedLevelName);
+		Host.Step();
+		Assert.Equal("Logo", Application.loadedLevelName);
 		Assert.False(PlayerPrefs.HasKey("GDPR"));
 	}
 
 	[Fact]
-	public void GdprWaitsForInternet()
+	public void ConsentWaitsForInternet()
 	{
 		Application.internetReachability = NetworkReachability.NotReachable;
-		Served.Run(() =>
+		Start("203.0.113.7", () =>
 		{
-			Gdpr();
+			Host.Step();
 			Assert.Contains("Please connect to the Internet", alert);
 			PressButton(Positive);
 			Assert.Contains("Please connect to the Internet", alert);
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			PressButton(Positive);
 			Host.Run(0.1f);
-			Assert.StartsWith("Info: ", alert);
-		}, Ip, "1.2.3.4");
-		// Connection lost during the fetch: asked again; Exit quits.
-		Served.Run(() =>
+		});
+		Assert.StartsWith("Info: ", alert);
+		// Connection lost during the lookup: asked again; Exit quits.
+		Start(null, () =>
 		{
-			Gdpr(false);
 			Host.Step();
 			Application.internetReachability = NetworkReachability.NotReachable;
 			Host.Step();
@@ -87,7 +80,33 @@ public class StartupTests : GameTest
 		Assert.Contains("Please connect to the Internet", alert);
 		PressButton(Negative);
 		Assert.True(Application.isQuit);
-		Assert.Equal(0, logos);
+		Assert.Equal("Start", Application.loadedLevelName);
+	}
+
+	// The engine gives the app focus once started: AdSystem scans the device's storage.
+	[Fact]
+	public void DeviceScanAtStart()
+	{
+		Start("127.0.0.1", () => Host.Run(1.5f));
+		Assert.Equal("mMenu", Application.loadedLevelName);
+		Assert.Empty(Host.errors);
+		Assert.Null(lastToast);
+		Assert.False(Application.isQuit);
+		// A cheat tool's log that names this game.
+		string app = Path.Combine(AppContext.BaseDirectory, "sdcard", "Android", "data", "tool");
+		Directory.CreateDirectory(app + "/files");
+		File.WriteAllText(app + "/files/last_run.log", "ProcessInfo " + VersionManager.bundleIdentifier);
+		try
+		{
+			Host.Reset();
+			Start("127.0.0.1", () => Host.Run(1.5f));
+		}
+		finally
+		{
+			Directory.Delete(app, true);
+		}
+		Assert.Equal("Detected", lastToast);
+		Assert.True(Application.isQuit);
 	}
 
 	[Fact]

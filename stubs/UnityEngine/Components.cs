@@ -1,6 +1,7 @@
 // Stand-in for Unity (UnityEngine): built-in components (camera, collider, rigidbody, renderer, audio), Physics.Raycast against boxes, and a blank Android bridge.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -224,21 +225,32 @@ namespace UnityEngine
 		}
 	}
 
-	// A device stand-in: calls do nothing and return default values (a blank object where an object is asked for).
+	// A device stand-in: calls do nothing and return default values (a blank object where an object is asked for),
+	// but for the external storage: a real folder under the app's own, with the Android/data folder a device has.
 	public class AndroidJavaObject : IDisposable
 	{
+		internal static readonly string storage = Path.Combine(AppContext.BaseDirectory, "sdcard");
+		string path;
+
 		public AndroidJavaObject(string className, params object[] args)
 		{
 		}
 
-		static T Blank<T>()
+		static T Blank<T>(string methodName)
 		{
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T);
+			if (typeof(T) != typeof(AndroidJavaObject)) return default(T);
+			AndroidJavaObject o = new AndroidJavaObject("java.lang.Object");
+			if (methodName == "getExternalStorageDirectory")
+			{
+				Directory.CreateDirectory(Path.Combine(storage, "Android", "data"));
+				o.path = storage;
+			}
+			return (T)(object)o;
 		}
 
-		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T Call<T>(string methodName, params object[] args) { return methodName == "getAbsolutePath" && path != null ? (T)(object)path : Blank<T>(methodName); }
 		public void Call(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Blank<T>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public void Dispose() { }
 	}

@@ -172,6 +172,8 @@ namespace UnityEngine
 					Call(mb, "Start", none);
 				}
 			}
+			// The app has focus once it has started.
+			if (Time.frames == 1) Broadcast("OnApplicationFocus", new object[] { true });
 			foreach (MonoBehaviour mb in snap)
 			{
 				if (mb.started && mb.mEnabled && Live(mb)) Call(mb, "Update", none);
