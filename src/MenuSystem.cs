@@ -251,7 +251,7 @@ public class MenuSystem : MonoBehaviour
 			{
 				// Maps already cached at this exact version go in the cached group; all others go
 				// in the downloadable group.
-				if (Caching.IsVersionCached(json[i].Array[d + 1].Str, (int)json[i].Array[d + 2].Number))
+				if (Caching.IsVersionCached(json[i].Array[d + 1].Str + (Application.platform != RuntimePlatform.Android ? "Web" : ""), (int)json[i].Array[d + 2].Number))
 				{
 					Boomlagoon.JSON.JSONObject newObject = new Boomlagoon.JSON.JSONObject();
 					

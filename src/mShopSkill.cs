@@ -28,6 +28,8 @@ public class mShopSkill : MonoBehaviour {
 		selectLevel = ObscuredPrefs.GetInt(prefsName, 0);
 		
 		if (selectLevel != coins.Length) {
+			buyButton.SetActive(true);
+			labelCoins.gameObject.SetActive(true);
 			labelCoins.text = coins[selectLevel] + " " + Localization.Get("Coins");
 			labelPercent.text = selectLevel.ToString() + "/" + coins.Length.ToString();
 		}

@@ -68,7 +68,8 @@ public class MenuTests : GameTest
 	public void StartListsMapsAndVersion()
 	{
 		Game.Register();
-		Cache(Forest, "Forest");
+		// Cached off Android under the url the download uses.
+		Cache(Forest + "Web", "Forest");
 		Menu(false);
 		Assert.Equal("1.0", Ui.Text("Version"));
 		// Cached rows first, then the downloadable heading and rows, 30 apart.

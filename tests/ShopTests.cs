@@ -52,6 +52,10 @@ public class ShopTests : GameTest
 		Assert.Null(GameObject.Find("HealthSkillBuy"));
 		Assert.Null(GameObject.Find("HealthSkillPrice"));
 		Assert.Equal(3, ObscuredPrefs.GetInt("HealthSkillHunter"));
+		// A lower level (a cloud load) shows the Buy button and the price again.
+		ObscuredPrefs.SetInt("HealthSkillHunter", 1);
+		Ui.Show("Shop");
+		Assert.Equal("1/3 100 coins Buy", Ui.Text("HealthSkillLevel") + " " + Ui.Text("HealthSkillPrice") + " " + Ui.Text("HealthSkillBuy"));
 	}
 
 	[Fact]
