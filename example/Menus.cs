@@ -133,7 +133,10 @@ public static partial class Game
 		cs.serverName = InputField("ServerNameInput", create);
 		cs.maxPlayers = 10;
 		cs.maxPlayersLabel = Label("MaxPlayersLabel", create, "10");
-		Make("MaxPlayersSlider", create).AddComponent<UISlider>().onChange.Add(new EventDelegate(cs.SetMaxPlayers));
+		// The slider's handle starts at 10 players, as the inspector holds it.
+		UISlider maxSlider = Make("MaxPlayersSlider", create).AddComponent<UISlider>();
+		maxSlider.value = 0.5f;
+		maxSlider.onChange.Add(new EventDelegate(cs.SetMaxPlayers));
 
 		FPSMeter fps = Make("FPSMeter", ui).AddComponent<FPSMeter>();
 		fps.label = Label("FPSLabel", fps.gameObject);

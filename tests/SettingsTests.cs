@@ -4,12 +4,12 @@ using Xunit;
 
 public class SettingsTests : GameTest
 {
-	// The slider's inspector hook passes its value on.
-	static UISlider Slider(Action<float> hook)
+	// The example menu's Settings panel, opened for the first time.
+	static T Settings<T>() where T : Component
 	{
-		UISlider s = new GameObject("Slider").AddComponent<UISlider>();
-		s.onChange.Add(new EventDelegate(() => hook(UIProgressBar.current.value)));
-		return s;
+		Ui.Load<mPanelSystem>("mMenu");
+		Ui.Show("Settings");
+		return (T)Game.FindComponent(typeof(T));
 	}
 
 	static NGUIToggle Toggle(string prefs, bool on, bool dispatcher)
@@ -29,10 +29,7 @@ public class SettingsTests : GameTest
 	public void GraphicsSavesLevel()
 	{
 		PlayerPrefs.SetInt("Graphics", 3);
-		GraphicsSystem g = new GameObject("Graphics").AddComponent<GraphicsSystem>();
-		g.label = TestMenu.Label();
-		g.slider = Slider(v => g.SaveGraphics(v));
-		Host.Step();
+		GraphicsSystem g = Settings<GraphicsSystem>();
 		Assert.Equal("3", g.label.text);
 		g.slider.value = 0f;
 		Assert.Equal("1", g.label.text);
@@ -48,13 +45,9 @@ public class SettingsTests : GameTest
 	public void SensitivitySavesSteps()
 	{
 		PlayerPrefs.SetFloat("SensitivityXSlider", 0.5f);
-		SensitivitySettings s = new GameObject("Sensitivity").AddComponent<SensitivitySettings>();
-		s.labelX = TestMenu.Label();
-		s.labelY = TestMenu.Label();
-		s.sliderX = Slider(v => s.X(v));
-		s.sliderY = Slider(v => s.Y(v));
-		Host.Step();
-		Assert.Equal("X: 5", s.labelX.text);
+		SensitivitySettings s = Settings<SensitivitySettings>();
+		// Y, unsaved, stays at the slider's default and shows all the same.
+		Assert.Equal("X: 5 Y: 10", s.labelX.text + " " + s.labelY.text);
 		Assert.Equal(5, PlayerPrefs.GetInt("Mouse X"));
 		s.sliderY.value = 0f;
 		Assert.Equal("Y: 1", s.labelY.text);

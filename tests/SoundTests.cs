@@ -39,6 +39,11 @@ public class SoundTests : GameTest
 		Assert.False(s.gameObject.activeSelf);
 		Assert.Equal(manager.transform, s.transform.parent);
 		Assert.Equal(1, manager.transform.childCount);
+		// Reused after it ended by itself, it plays its whole clip again.
+		qSoundManager.Play("shot");
+		Assert.Same(s, Source());
+		Host.Run(0.5f);
+		Assert.True(s.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -59,16 +59,27 @@ public class UIProgressBar : MonoBehaviour
 				return;
 			}
 			mValue = value;
-			UIProgressBar previous = current;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onChange);
-			}
-			finally
-			{
-				current = previous;
-			}
+			Changed();
+		}
+	}
+
+	// As the kit does, the change hooks run once when the bar starts.
+	void Start()
+	{
+		Changed();
+	}
+
+	void Changed()
+	{
+		UIProgressBar previous = current;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onChange);
+		}
+		finally
+		{
+			current = previous;
 		}
 	}
 }

@@ -98,6 +98,7 @@ namespace UnityEngine
 	}
 
 	// Playback runs on the simulated clock; Play after Pause resumes, otherwise it starts over.
+	// A clip that played to its end has stopped: time reads 0 again, as the engine's does.
 	public class AudioSource : Behaviour
 	{
 		bool playing, paused;
@@ -113,7 +114,7 @@ namespace UnityEngine
 			{
 				if (!playing) return offset;
 				float t = offset + (float)(Time.now - startAt);
-				return clip != null && t > clip.length ? clip.length : t;
+				return clip != null && t >= clip.length ? 0 : t;
 			}
 			set
 			{
@@ -122,7 +123,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return playing && (clip == null || time < clip.length); } }
+		public bool isPlaying { get { return playing && (clip == null || offset + (float)(Time.now - startAt) < clip.length); } }
 
 		public void Play()
 		{
