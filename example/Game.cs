@@ -194,11 +194,13 @@ public class ClickHook : MonoBehaviour
 	public string arg;
 	public GameObject[] show = new GameObject[0];
 	public GameObject[] hide = new GameObject[0];
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	void OnClick()
 	{
 		foreach (GameObject g in hide) Game.Park(g);
 		foreach (GameObject g in show) g.transform.localPosition = Vector3.zero;
 		if (target != null) Game.Call(target.GetType(), target, method, arg);
+		EventDelegate.Execute(onClick);
 	}
 }

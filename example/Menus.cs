@@ -66,7 +66,7 @@ public static partial class Game
 		lang.AddComponent<mLanguage>().label = lang.AddComponent<UILabel>();
 		Button("ShopButton", menu, "Shop", panels, "Show", "Shop");
 		Button("SettingsButton", menu, "Settings", panels, "Show", "Settings");
-		Button("AccountButton", menu, "Account", panels, "Show", "Account");
+		Button("AccountButton", menu, "Account", panels, "Show", "Account").onClick.Add(new EventDelegate(() => DispatcherSystem.Dispatch("AccountPanel")));
 		Button("CloudButton", menu, "Cloud", cloud, "OnCloudClick");
 		Button("CreateServerButton", menu, "Create server", panels, "Show", "CreateServer");
 		Button("ExitButton", menu, "Exit", others, "OnExit");
@@ -118,13 +118,15 @@ public static partial class Game
 		scroll.prefsName = "ControlsSize";
 		region.selectRegionBackground = Make("RegionMarker", settings).transform;
 
-		// Account.
-		mAccountLoginRegister acc = account.AddComponent<mAccountLoginRegister>();
+		// Account: the script starts with the menu; its fields are the Account panel's widgets.
+		// The inputs' submit hooks are wired as the inspector wires them.
+		mAccountLoginRegister acc = sys.AddComponent<mAccountLoginRegister>();
 		acc.nickInput = InputField("NickInput", account);
 		acc.coinsLabel = Label("AccountCoins", account);
 		acc.killsLabel = Label("AccountKills", account);
 		acc.idLabel = Label("AccountId", account);
 		acc.jsonAccounts = account.AddComponent<JsonAccountExport>();
+		acc.nickInput.onSubmit.Add(new EventDelegate(acc.OnSubmit));
 		Button("LoadButton", cloudPanel, "Load", cloud, "OnLoadData");
 		Button("SaveButton", cloudPanel, "Save", cloud, "OnSaveData");
 
@@ -132,6 +134,7 @@ public static partial class Game
 		mCreateServer cs = create.AddComponent<mCreateServer>();
 		cs.serverName = InputField("ServerNameInput", create);
 		cs.maxPlayers = 10;
+		cs.serverName.onSubmit.Add(new EventDelegate(cs.OnSubmitServerName));
 		cs.maxPlayersLabel = Label("MaxPlayersLabel", create, "10");
 		// The slider's handle starts at 10 players, as the inspector holds it.
 		UISlider maxSlider = Make("MaxPlayersSlider", create).AddComponent<UISlider>();
@@ -180,6 +183,7 @@ public static partial class Game
 		PlayerPanelSystem player = main.AddComponent<PlayerPanelSystem>();
 		player.InputNickName = InputField("NickInput", main);
 		player.InputNickNameLabel = player.InputNickName.GetComponent<UILabel>();
+		player.InputNickName.onSubmit.Add(new EventDelegate(player.OnSubmitNickName));
 		ms.others = new MenuSystem.OthersClass();
 		ms.others.version = Label("Version", main);
 		ms.others.playersInGame = Label("PlayersInGame", main);
@@ -215,6 +219,7 @@ public static partial class Game
 		ms.createServer = new MenuSystem.CreateServerClass();
 		ms.createServer.roomNameInput = InputField("RoomNameInput", create);
 		ms.createServer.serverName = ms.createServer.roomNameInput.GetComponent<UILabel>();
+		ms.createServer.roomNameInput.onSubmit.Add(new EventDelegate(ms.OnSubmitNameRoom));
 		GameObject picker = Make("MaxPlayers", create);
 		foreach (string n in new[] { "4", "6", "8", "10", "12", "16" }) Make(n, picker);
 		ms.createServer.maxPlayers = picker.AddComponent<UICenterOnChild>();

@@ -76,6 +76,7 @@ public class Session
 				if (input == null) return "no active input '" + rest + "'";
 				input.value = sp < 0 ? "" : rest.Substring(sp + 1);
 				if (field.GetComponent<UILabel>() != null) field.GetComponent<UILabel>().text = input.value;
+				EventDelegate.Execute(input.onSubmit);
 				break;
 			case "key":
 				qInput.SetKey(rest);

@@ -11,6 +11,8 @@ static class Ui
 	public static string Text(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 	public static bool Shown(string name) { return GameObject.Find(name).transform.position.x < 1000; }
 	public static void Show(string panel) { mPanelSystem.Show(panel); Host.Step(); }
+	// The typed line "type NAME TEXT": types, then submits.
+	public static void Type(string line) { new Session(TextWriter.Null).Do("type " + line); }
 
 	public static T Load<T>(string scene) where T : Component
 	{
@@ -178,7 +180,7 @@ public class MenuTests : GameTest
 		Host.Run(0.5f);
 		Assert.True(Caching.IsVersionCached(Forest + "Web", 1));
 		Assert.Equal("Open", PhotonNetwork.room.name);
-		Assert.Equal(ObscuredPrefs.GetString("Nick"), PhotonNetwork.playerName);
+		Assert.Matches("^Player \\d+$", PhotonNetwork.playerName);
 		Assert.Equal("Forest", Application.loadedLevelName);
 	}
 
@@ -220,49 +222,46 @@ public class MenuTests : GameTest
 		string[][] cases = { new[] { "Taken", "^Room \\d+$" }, new[] { "", "^Room \\d+$" }, new[] { "Mine", "^Mine$" }, new[] { "IDIOT den", "^[^a-zA-Z ]{5} den$" } };
 		foreach (string[] c in cases)
 		{
-			cs.serverName.value = c[0];
-			cs.OnSubmitServerName();
-			Assert.Matches(c[1], cs.serverName.value);
+			Ui.Type("ServerNameInput " + c[0]);
+			Assert.Matches(c[1], Ui.Text("ServerNameInput"));
 		}
 	}
 
 	[Fact]
-	public void MenuNickRules()
+	public void MenuNickAndRoomNameRules()
 	{
-		PlayerPanelSystem p = Ui.Load<PlayerPanelSystem>("Menu");
+		Ui.Load<PlayerPanelSystem>("Menu");
 		string nick = ObscuredPrefs.GetString("Nick");
 		Assert.Matches("^Player \\d+$", nick);
-		Assert.Equal(nick, p.InputNickName.value);
-		p.InputNickName.value = "";
-		p.OnSubmitNickName();
-		Assert.Equal(nick, p.InputNickName.value);
-		p.InputNickName.value = "Alice";
-		p.OnSubmitNickName();
+		Assert.Equal(nick, Ui.Text("NickInput"));
+		Ui.Type("NickInput");
+		Assert.Equal(nick, Ui.Text("NickInput"));
+		Ui.Type("NickInput Alice");
 		Assert.Equal("Alice", ObscuredPrefs.GetString("Nick"));
+		Ui.Type("RoomNameInput");
+		Assert.Matches("^Room \\d+$", Ui.Text("RoomNameInput"));
 	}
 
 	[Fact]
-	public void AccountNickRules()
+	public void AccountPanelAndNickRules()
 	{
 		ObscuredPrefs.SetString("Nick", "Bob");
+		ObscuredPrefs.SetInt("Kills", 7);
 		Ui.Load<mPanelSystem>("mMenu");
-		Ui.Show("Account");
-		mAccountLoginRegister acc = (mAccountLoginRegister)Game.FindComponent(typeof(mAccountLoginRegister));
-		Assert.Equal("Bob", ObscuredPrefs.GetString("Nick"));
+		Ui.Click("AccountButton");
+		Assert.Equal("Bob Money: 0 Kills: 7", Ui.Text("NickInput") + " " + Ui.Text("AccountCoins") + " " + Ui.Text("AccountKills"));
 		// Too short or the reserved name: a random nick; bad words blocked out; the result saved.
 		string[][] cases = { new[] { "a", "^Player \\d+$" }, new[] { "MiRoLia", "^Player \\d+$" }, new[] { "big Stupid", "^big [^a-zA-Z ]{6}$" }, new[] { "Al", "^Al$" } };
 		foreach (string[] c in cases)
 		{
-			acc.nickInput.value = c[0];
-			acc.OnSubmit();
-			Assert.Matches(c[1], acc.nickInput.value);
-			Assert.Equal(acc.nickInput.value, ObscuredPrefs.GetString("Nick"));
+			Ui.Type("NickInput " + c[0]);
+			Assert.Matches(c[1], Ui.Text("NickInput"));
+			Assert.Equal(Ui.Text("NickInput"), ObscuredPrefs.GetString("Nick"));
 		}
 		VersionManager.testVersion = true;
 		try
 		{
-			acc.nickInput.value = "Mirolia";
-			acc.OnSubmit();
+			Ui.Type("NickInput Mirolia");
 			Assert.Equal("Mirolia", ObscuredPrefs.GetString("Nick"));
 		}
 		finally

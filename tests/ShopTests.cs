@@ -67,7 +67,6 @@ public class ShopTests : GameTest
 		ObscuredPrefs.SetInt("HealthSkillHunter", 2);
 		ObscuredPrefs.SetBool("BuySkin2", true);
 		ObscuredPrefs.SetInt("SelectSkin", 2);
-		Ui.Show("Account");
 		Ui.Show("Menu");
 		// The first click signs in; the next opens the cloud panel.
 		Ui.Click("CloudButton");

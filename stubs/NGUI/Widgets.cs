@@ -27,6 +27,8 @@ public class UISprite : UIWidget
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
+	// Run when the input is submitted (Enter); the host submits.
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	[SerializeField] string mValue = "";
 
 	// The label shows what was typed.
