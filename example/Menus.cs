@@ -173,6 +173,8 @@ public static partial class Game
 		labels.label = Park(Label("MenuLabel", ui).gameObject).GetComponent<UILabel>();
 		labels.updatePanel = Park(Panel("UpdatePanel", ui)).transform;
 		Label("UpdateText", labels.updatePanel.gameObject, "A new version is out");
+		MenuOthers others = sys.AddComponent<MenuOthers>();
+		Button("DownloadButton", labels.updatePanel.gameObject, "Download", others, "DownloadNewVersion");
 		pm.menu = main;
 		pm.startGame = start;
 		pm.serverList = servers;
@@ -190,6 +192,9 @@ public static partial class Game
 		ms.others.testVersion = Hide(Label("TestVersion", main, "Test version").gameObject);
 		Button("ConnectButton", main, "Play", ms, "OnConnectToPhoton");
 		Button("ExitButton", main, "Exit", ms, "OnExitGame");
+		Button("GroupButton", main, "Community", others, "OpenGroup");
+		MoreUpdateList more = Make("MoreUpdates", main).AddComponent<MoreUpdateList>();
+		more.updateListLabel = more.gameObject.AddComponent<UILabel>();
 		ms.connectToPhoton = new MenuSystem.ConnectToPhotonClass { menuPanel = main, startGamePanel = start };
 
 		// Start game: to the server list or to creating a server.

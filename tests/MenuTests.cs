@@ -74,6 +74,11 @@ public class MenuTests : GameTest
 		Cache(Forest + "Web", "Forest");
 		Menu(false);
 		Assert.Equal("1.0", Ui.Text("Version"));
+		Assert.StartsWith("News: the Forest map is out.", Ui.Text("MoreUpdates"));
+		Ui.Click("GroupButton");
+		Assert.Equal("https://community.example/group", Application.openedUrl);
+		Ui.Click("DownloadButton");
+		Assert.Contains("play.google.com", Application.openedUrl);
 		// Cached rows first, then the downloadable heading and rows, 30 apart.
 		Assert.Equal(70, GameObject.Find("Map: Forest").transform.localPosition.y);
 		Assert.Equal(40, GameObject.Find("DownloadableMaps").transform.localPosition.y);
