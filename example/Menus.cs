@@ -66,7 +66,7 @@ public static partial class Game
 		lang.AddComponent<mLanguage>().label = lang.AddComponent<UILabel>();
 		Button("ShopButton", menu, "Shop", panels, "Show", "Shop");
 		Button("SettingsButton", menu, "Settings", panels, "Show", "Settings");
-		Button("AccountButton", menu, "Account", panels, "Show", "Account");
+		Button("AccountButton", menu, "Account", panels, "Show", "Account").onClick.Add(new EventDelegate(() => DispatcherSystem.Dispatch("AccountPanel")));
 		Button("CloudButton", menu, "Cloud", cloud, "OnCloudClick");
 		Button("CreateServerButton", menu, "Create server", panels, "Show", "CreateServer");
 		Button("ExitButton", menu, "Exit", others, "OnExit");
@@ -118,13 +118,15 @@ public static partial class Game
 		scroll.prefsName = "ControlsSize";
 		region.selectRegionBackground = Make("RegionMarker", settings).transform;
 
-		// Account.
-		mAccountLoginRegister acc = account.AddComponent<mAccountLoginRegister>();
+		// Account: the script starts with the menu; its fields are the Account panel's widgets.
+		// The inputs' submit hooks are wired as the inspector wires them.
+		mAccountLoginRegister acc = sys.AddComponent<mAccountLoginRegister>();
 		acc.nickInput = InputField("NickInput", account);
 		acc.coinsLabel = Label("AccountCoins", account);
 		acc.killsLabel = Label("AccountKills", account);
 		acc.idLabel = Label("AccountId", account);
 		acc.jsonAccounts = account.AddComponent<JsonAccountExport>();
+		acc.nickInput.onSubmit.Add(new EventDelegate(acc.OnSubmit));
 		Button("LoadButton", cloudPanel, "Load", cloud, "OnLoadData");
 		Button("SaveButton", cloudPanel, "Save", cloud, "OnSaveData");
 
@@ -132,8 +134,12 @@ public static partial class Game
 		mCreateServer cs = create.AddComponent<mCreateServer>();
 		cs.serverName = InputField("ServerNameInput", create);
 		cs.maxPlayers = 10;
+		cs.serverName.onSubmit.Add(new EventDelegate(cs.OnSubmitServerName));
 		cs.maxPlayersLabel = Label("MaxPlayersLabel", create, "10");
-		Make("MaxPlayersSlider", create).AddComponent<UISlider>().onChange.Add(new EventDelegate(cs.SetMaxPlayers));
+		// The slider's handle starts at 10 players, as the inspector holds it.
+		UISlider maxSlider = Make("MaxPlayersSlider", create).AddComponent<UISlider>();
+		maxSlider.value = 0.5f;
+		maxSlider.onChange.Add(new EventDelegate(cs.SetMaxPlayers));
 
 		FPSMeter fps = Make("FPSMeter", ui).AddComponent<FPSMeter>();
 		fps.label = Label("FPSLabel", fps.gameObject);
@@ -167,6 +173,8 @@ public static partial class Game
 		labels.label = Park(Label("MenuLabel", ui).gameObject).GetComponent<UILabel>();
 		labels.updatePanel = Park(Panel("UpdatePanel", ui)).transform;
 		Label("UpdateText", labels.updatePanel.gameObject, "A new version is out");
+		MenuOthers others = sys.AddComponent<MenuOthers>();
+		Button("DownloadButton", labels.updatePanel.gameObject, "Download", others, "DownloadNewVersion");
 		pm.menu = main;
 		pm.startGame = start;
 		pm.serverList = servers;
@@ -177,12 +185,16 @@ public static partial class Game
 		PlayerPanelSystem player = main.AddComponent<PlayerPanelSystem>();
 		player.InputNickName = InputField("NickInput", main);
 		player.InputNickNameLabel = player.InputNickName.GetComponent<UILabel>();
+		player.InputNickName.onSubmit.Add(new EventDelegate(player.OnSubmitNickName));
 		ms.others = new MenuSystem.OthersClass();
 		ms.others.version = Label("Version", main);
 		ms.others.playersInGame = Label("PlayersInGame", main);
 		ms.others.testVersion = Hide(Label("TestVersion", main, "Test version").gameObject);
 		Button("ConnectButton", main, "Play", ms, "OnConnectToPhoton");
 		Button("ExitButton", main, "Exit", ms, "OnExitGame");
+		Button("GroupButton", main, "Community", others, "OpenGroup");
+		MoreUpdateList more = Make("MoreUpdates", main).AddComponent<MoreUpdateList>();
+		more.updateListLabel = more.gameObject.AddComponent<UILabel>();
 		ms.connectToPhoton = new MenuSystem.ConnectToPhotonClass { menuPanel = main, startGamePanel = start };
 
 		// Start game: to the server list or to creating a server.
@@ -212,6 +224,7 @@ public static partial class Game
 		ms.createServer = new MenuSystem.CreateServerClass();
 		ms.createServer.roomNameInput = InputField("RoomNameInput", create);
 		ms.createServer.serverName = ms.createServer.roomNameInput.GetComponent<UILabel>();
+		ms.createServer.roomNameInput.onSubmit.Add(new EventDelegate(ms.OnSubmitNameRoom));
 		GameObject picker = Make("MaxPlayers", create);
 		foreach (string n in new[] { "4", "6", "8", "10", "12", "16" }) Make(n, picker);
 		ms.createServer.maxPlayers = picker.AddComponent<UICenterOnChild>();

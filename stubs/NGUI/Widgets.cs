@@ -27,6 +27,8 @@ public class UISprite : UIWidget
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
+	// Run when the input is submitted (Enter); the host submits.
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	[SerializeField] string mValue = "";
 
 	// The label shows what was typed.
@@ -59,16 +61,27 @@ public class UIProgressBar : MonoBehaviour
 				return;
 			}
 			mValue = value;
-			UIProgressBar previous = current;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onChange);
-			}
-			finally
-			{
-				current = previous;
-			}
+			Changed();
+		}
+	}
+
+	// As the kit does, the change hooks run once when the bar starts.
+	void Start()
+	{
+		Changed();
+	}
+
+	void Changed()
+	{
+		UIProgressBar previous = current;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onChange);
+		}
+		finally
+		{
+			current = previous;
 		}
 	}
 }

@@ -99,6 +99,7 @@ namespace UnityEngine
 	}
 
 	// Playback runs on the simulated clock; Play after Pause resumes, otherwise it starts over.
+	// A clip that played to its end has stopped: time reads 0 again, as the engine's does.
 	public class AudioSource : Behaviour
 	{
 		bool playing, paused;
@@ -114,7 +115,7 @@ namespace UnityEngine
 			{
 				if (!playing) return offset;
 				float t = offset + (float)(Time.now - startAt);
-				return clip != null && t > clip.length ? clip.length : t;
+				return clip != null && t >= clip.length ? 0 : t;
 			}
 			set
 			{
@@ -123,7 +124,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return playing && (clip == null || time < clip.length); } }
+		public bool isPlaying { get { return playing && (clip == null || offset + (float)(Time.now - startAt) < clip.length); } }
 
 		public void Play()
 		{
