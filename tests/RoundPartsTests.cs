@@ -128,9 +128,10 @@ public class RoundPartsTests : GameTest
 		Assert.Equal(2, rows.Length);
 		Assert.Contains(rows, r => r.playerName.text == "Bob" && r.deaths.text == "2");
 		Assert.Equal(-20, rows[0].transform.localPosition.y);
-		// Refreshed every two seconds on the same rows.
+		// Refreshed every two seconds on the same rows, with the loopback's latency.
+		PhotonServer.latency = 45;
 		Host.Run(2.1f);
-		Assert.Equal("30", rows.First(r => r.playerName.text == PhotonNetwork.player.name).ping.text);
+		Assert.Equal("45", rows.First(r => r.playerName.text == PhotonNetwork.player.name).ping.text);
 		Assert.Equal(3, panel.GetComponentsInChildren<StatisticsPlayerInfo>(true).Length);
 		input.Do("key CloseStats");
 		Assert.False(panel.root.activeSelf);
@@ -156,7 +157,7 @@ public class RoundPartsTests : GameTest
 		input.Do("key Jump");
 		input.Do("key Jump");
 		Host.Run(2);
-		Assert.Equal(30, PhotonNetwork.player.customProperties["ping"]);
+		Assert.Equal(0, PhotonNetwork.player.customProperties["ping"]);
 		Host.Run(58);
 		Assert.Equal(2, PlayGameServices.achievementSteps["ACHIEVEMENT_JUMPER_ID"]);
 		Host.Run(60);

@@ -38,6 +38,7 @@ public static class PhotonNetwork
 			Forget();
 			PhotonServer.rpcLog.Clear();
 			PhotonServer.rpcArgs.Clear();
+			PhotonServer.latency = 0;
 		};
 	}
 
@@ -237,7 +238,7 @@ public static class PhotonNetwork
 
 	public static int GetPing()
 	{
-		return 30;
+		return PhotonServer.latency;
 	}
 
 	public static bool ConnectUsingSettings(string gameVersion)

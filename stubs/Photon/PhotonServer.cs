@@ -8,6 +8,8 @@ public static class PhotonServer
 	public static List<string> rpcLog = new List<string>();
 	// The arguments of each RPC in rpcLog, at the same index.
 	public static List<object[]> rpcArgs = new List<object[]>();
+	// The loopback's latency in milliseconds, as PhotonNetwork.GetPing() reports it.
+	public static int latency;
 
 	public static RoomInfo AddRoom(string name, string level, int maxPlayers, Hashtable props, int players)
 	{
