@@ -202,3 +202,14 @@ public class ClickHook : MonoBehaviour
 		if (target != null) Game.Call(target.GetType(), target, method, arg);
 	}
 }
+
+// A kick row's button: a vote against the player whose ID names the row.
+public class KickRowButton : MonoBehaviour
+{
+	public KickGUISystem kick;
+
+	void OnClick()
+	{
+		kick.OnSelectKick(name);
+	}
+}

@@ -106,6 +106,7 @@ public static partial class Game
 		kicks.target = kickRow.gameObject;
 		kicks.parent = kick.transform;
 		kicks.labels = new List<GameObject>();
+		kickRow.gameObject.AddComponent<KickRowButton>().kick = kicks;
 		NGUISetActive open = Make("KickButton", hud).AddComponent<NGUISetActive>();
 		open.gameObject.AddComponent<UILabel>().text = "Kick";
 		open.Activate = new[] { kick };

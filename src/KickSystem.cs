@@ -42,13 +42,18 @@ public class KickSystem : Photon.MonoBehaviour
 			votes[target].Add(voter);
 		}
 
+		// Only the votes of players still in the room count.
+		votes[target].RemoveAll(id => PhotonPlayer.Find(id) == null);
+
 		if (votes[target].Count * 2 > PhotonNetwork.playerList.Length - 1)
 		{
 			votes.Remove(target);
 
-			PhotonNetwork.CloseConnection(player);
-
-			RoundSystem.instance.OnSendStatusLine(player.name + " ", false, "Kicked");
+			// Announced only when the connection was really closed (a vote against the master is refused).
+			if (PhotonNetwork.CloseConnection(player))
+			{
+				RoundSystem.instance.OnSendStatusLine(player.name + " ", false, "Kicked");
+			}
 		}
 	}
 }

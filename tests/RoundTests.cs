@@ -215,25 +215,31 @@ public class RoundTests : GameTest
 	[Fact]
 	public void KickVote()
 	{
-		ControllerSystem[] copies = InMap(Team.Prop, "Bob", "Ann");
-		PhotonPlayer bob = copies[0].photonView.owner, ann = copies[1].photonView.owner;
-		GameObject.Find("KickButton").SendMessage("OnClick");
+		ControllerSystem[] copies = InMap(Team.Prop, "Bob", "Ann", "Cid");
+		PhotonPlayer bob = copies[0].photonView.owner, ann = copies[1].photonView.owner, cid = copies[2].photonView.owner;
+		Session s = new Session(TextWriter.Null);
+		s.Do("click KickButton");
 		KickGUISystem gui = GameObject.Find("Kick").GetComponent<KickGUISystem>();
-		Assert.Equal(new[] { "Bob", "Ann" }, gui.labels.Select(l => l.GetComponent<UILabel>().text));
-		gui.OnSelectKick(gui.labels[0].name);
+		Assert.Equal(new[] { "Bob", "Ann", "Cid" }, gui.labels.Select(l => l.GetComponent<UILabel>().text));
+		// A vote from a player who has since left no longer counts.
+		PhotonServer.RpcFrom(cid, KickSystem.instance.photonView, "PhotonKickVote", cid.ID, bob.ID);
+		PhotonServer.RemovePlayer(cid);
+		s.Do("click " + bob.ID);
 		Assert.Contains("PhotonKickVote->MasterClient", PhotonServer.rpcLog);
-		PhotonServer.RpcFrom(PhotonNetwork.player, KickSystem.instance.photonView, "PhotonKickVote", PhotonNetwork.player.ID, bob.ID);
 		Assert.Equal(3, PhotonNetwork.playerList.Length);
 		// Once a round: the second pick only shows a toast.
-		gui.OnSelectKick(gui.labels[1].name);
+		s.Do("click " + ann.ID);
 		Assert.Single(PhotonServer.rpcLog, "PhotonKickVote->MasterClient");
 		Assert.Equal("You can vote to kick again next round", EtceteraAndroid.lastToast);
 		// More than half of the others.
 		PhotonServer.RpcFrom(ann, KickSystem.instance.photonView, "PhotonKickVote", ann.ID, bob.ID);
 		Assert.Equal(new[] { PhotonNetwork.player.name, "Ann" }, PhotonNetwork.playerList.Select(p => p.name));
-		Assert.Equal(new[] { "Bob was kicked" }, Lines());
+		Assert.Contains("Bob was kicked", Lines());
 		Host.Step();
 		Assert.True(copies[0] == null);
+		// A vote against the master kicks nobody and says nothing.
+		PhotonServer.RpcFrom(ann, KickSystem.instance.photonView, "PhotonKickVote", ann.ID, PhotonNetwork.player.ID);
+		Assert.Single(Lines(), l => l.EndsWith("was kicked"));
 		// Next round: a pick of a player who left rebuilds the list.
 		RoundSystem.instance.PropWin();
 		Host.Run(5.1f);
