@@ -26,6 +26,18 @@ public class HunterController : MonoBehaviour
 	void Awake()
 	{
 		controllerSystem = transform.root.GetComponent<ControllerSystem>();
+
+		// Only the local player's hunter looks through its camera.
+		if (!controllerSystem.isMine)
+		{
+			hunterCamera.gameObject.SetActive(false);
+		}
+	}
+
+	// A copy switched off forgets the pose it was gliding to.
+	void OnDisable()
+	{
+		isLerp = false;
 	}
 
 	void Update()

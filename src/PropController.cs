@@ -41,6 +41,8 @@ public class PropController : Photon.MonoBehaviour
 		if (!controllerSystem.prop.activeSelf)
 		{
 			isActive = false;
+			// A copy switched off forgets the pose it was gliding to.
+			isLerp = false;
 			return;
 		}
 

@@ -179,7 +179,8 @@ public class RoundPartsTests : GameTest
 		Assert.Equal("", label.text);
 		PhotonServer.RpcFrom(bob.photonView.owner, bob.photonView, "SetActiveHunterPhoton", true, new Vector3(0, 1, 0));
 		Host.Run(0.2f);
-		Assert.Equal("Bob", label.text);
+		for (int i = 0; i < 10; i++, Host.Step())
+			Assert.Equal("Bob", label.text);
 		ControllerSystem.instance.hunter.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
 		Host.Run(0.2f);
 		Assert.Equal("", label.text);

@@ -189,6 +189,15 @@ public class RoundTests : GameTest
 		Assert.Equal(ControllerSystem.ActiveControllerEnum.Hunter, c.activeController);
 		Assert.Equal("(3.0, 1.0, 4.0)", c.hunter.transform.position.ToString());
 		Assert.Equal("Skin2", c.hunterController.model.material.name);
+		// Switched off and on again for a later round, the copy stays where it is put.
+		PhotonServer.RpcFrom(cid, c.photonView, "DeactiveAllPhoton");
+		Host.Step();
+		PhotonServer.RpcFrom(cid, c.photonView, "SetActivePropPhoton", true, Vector3.zero);
+		PhotonServer.RpcFrom(cid, c.photonView, "PhotonSetProp", "Crate");
+		PhotonServer.RpcFrom(cid, c.photonView, "SetActiveHunterPhoton", true, Vector3.zero);
+		Host.Run(1);
+		Assert.Equal(Vector3.zero, c.propController.selectProp.transform.position);
+		Assert.Equal(Vector3.zero, c.hunter.transform.position);
 	}
 
 	[Fact]
