@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Game
 {
-	// Any scene a loaded bundle lists: a few props, the spawn points, a dead zone and a spawn zone.
+	// Any scene a loaded bundle lists: the ground, a few props, the spawn points, a dead zone below and a spawn zone behind the hunters.
 	static void BuildMap(string name)
 	{
 		GameObject map = Make(name);
@@ -20,6 +20,9 @@ public static partial class Game
 		ScenePropsList list = map.AddComponent<ScenePropsList>();
 		list.props = props.ToArray();
 		list.maxDisableProps = 1;
+		GameObject ground = Make("Ground", map);
+		ground.transform.localScale = new Vector3(30, 1, 60);
+		ground.AddComponent<Collider>();
 		Make("SpawnHunter", map).transform.position = new Vector3(0, 1, -10);
 		Make("SpawnProp", map).transform.position = new Vector3(0, 1, 10);
 		GameObject dead = Make("DeadZone", map);
@@ -28,7 +31,8 @@ public static partial class Game
 		dead.AddComponent<Collider>().isTrigger = true;
 		dead.AddComponent<DeadTrigger>();
 		GameObject spawn = Make("SpawnZone", map);
-		spawn.transform.position = new Vector3(0, 0, -30);
+		spawn.transform.position = new Vector3(0, 1, -25);
+		spawn.transform.localScale = new Vector3(30, 2, 2);
 		spawn.AddComponent<Collider>().isTrigger = true;
 		spawn.AddComponent<SpawnTrigger>();
 
@@ -182,6 +186,8 @@ public static partial class Game
 		ShowPlayerName hunterName = hunterCam.AddComponent<ShowPlayerName>();
 		hunterName.player = ShowPlayerName.PlayerEnum.Hunter;
 		hunterName.cam = hc.hunterCamera;
+		// The prop's own body falls and lands with its shape (a child collider); remote copies make it kinematic.
+		prop.AddComponent<OnAwakePhysicsSettings>();
 		prop.AddComponent<PropGrounded>();
 		ShowPlayerName spectateName = spectate.AddComponent<ShowPlayerName>();
 		spectateName.player = ShowPlayerName.PlayerEnum.Spectate;
@@ -197,7 +203,8 @@ public static partial class Game
 		cs.propController = player.AddComponent<PropController>();
 		cs.spectateCamera = spectate;
 		cs.spectateCameraController = sc;
-		player.AddComponent<Rigidbody>();
+		// The root stays put: its body only carries the hunter's collider into triggers.
+		player.AddComponent<Rigidbody>().useGravity = false;
 		player.AddComponent<OnAwakePhysicsSettings>();
 		return player;
 	}

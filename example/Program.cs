@@ -11,7 +11,7 @@ public static class Program
 		Application.LoadLevel(args.Length > 0 ? args[0] : "mMenu");
 		Host.Run(0.5f);
 		if (!Console.IsInputRedirected)
-			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | key NAME | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
+			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | key NAME | axis NAME VALUE | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
 		Session session = new Session(Console.Out);
 		session.Show();
 		string line;

@@ -82,6 +82,11 @@ public class Session
 				Host.Step();
 				qInput.SetKeyUp(rest);
 				break;
+			case "axis":
+				int cut = rest.LastIndexOf(' ');
+				if (cut < 0) return "usage: axis NAME VALUE";
+				Input.SetAxis(rest.Substring(0, cut), float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture));
+				return null;
 			case "wait":
 				Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
 				return null;
@@ -101,7 +106,7 @@ public class Session
 				PhotonServer.AddPlayer(rest);
 				break;
 			default:
-				return "unknown command '" + cmd + "' (click, call, type, key, wait, show, load, room, join, quit)";
+				return "unknown command '" + cmd + "' (click, call, type, key, axis, wait, show, load, room, join, quit)";
 		}
 		for (int i = 0; i < 2 && !Done; i++) Host.Step();
 		return null;

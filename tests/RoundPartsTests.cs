@@ -14,30 +14,25 @@ public class RoundPartsTests : GameTest
 	static Session input => new Session(TextWriter.Null);
 
 	[Fact]
-	public void PropMovesAndResets()
+	public void PropWalksJumpsAndLands()
 	{
 		InMap(Team.Prop, "Bob");
 		PropController pc = ControllerSystem.instance.propController;
 		PropGrounded g = ControllerSystem.instance.prop.GetComponent<PropGrounded>();
 		Transform shape = pc.selectProp.transform;
-		Input.SetAxis("Horizontal", 1);
-		Host.Run(1);
-		Input.SetAxis("Horizontal", 0);
-		Host.Step();
+		foreach (string line in new[] { "axis Horizontal 1", "wait 1", "axis Horizontal 0" })
+			input.Do(line);
 		Assert.InRange(shape.position.x, 4.8f, 5.2f);
+		// Up from the ground only: the jump, the fall back, then another jump.
 		input.Do("key Jump");
-		Assert.Equal(1, shape.position.y);
-		// Grounded while any contact lasts; the count never goes below zero.
-		Host.Send(g, "OnCollisionEnter", new Collision());
-		Host.Send(g, "OnCollisionEnter", new Collision());
-		Host.Send(g, "OnCollisionExit", new Collision());
 		input.Do("key Jump");
-		Assert.Equal(3, shape.position.y);
-		Host.Send(g, "OnCollisionExit", new Collision());
-		Host.Send(g, "OnCollisionExit", new Collision());
+		Assert.InRange(shape.position.y, 2.9f, 3);
 		Assert.False(pc.controllerSettings.grounded);
-		Host.Send(g, "OnCollisionEnter", new Collision());
+		Host.Run(0.7f);
+		Assert.Equal(1, shape.position.y, 3);
 		Assert.True(pc.controllerSettings.grounded);
+		input.Do("key Jump");
+		Assert.InRange(shape.position.y, 2.9f, 3);
 		input.Do("key Rotate");
 		Assert.True(shape.rotation == Quaternion.AngleAxis(45, Vector3.up));
 		pc.selectProp.defaultRotation = new Vector3(0, 90, 0);
@@ -67,38 +62,47 @@ public class RoundPartsTests : GameTest
 	}
 
 	[Fact]
-	public void TriggersOnHunter()
+	public void HunterInZones()
 	{
 		ControllerSystem bob = InMap(Team.Hunter, "Bob")[0];
-		ControllerSystem me = ControllerSystem.instance;
-		Component spawn = GameObject.Find("SpawnZone").GetComponent<SpawnTrigger>(), dead = GameObject.Find("DeadZone").GetComponent<DeadTrigger>();
-		Collider shape = bob.propController.selectProp.GetComponent<Collider>();
-		shape.transform.position = Vector3.zero;
-		me.hunter.transform.position = Vector3.zero;
-		// Another player's prop is left to its own client.
-		Host.Send(spawn, "OnTriggerEnter", shape);
-		Host.Send(dead, "OnTriggerEnter", shape);
-		Assert.Equal(Vector3.zero, shape.transform.position);
+		Transform hunter = ControllerSystem.instance.hunter.transform, shape = bob.propController.selectProp.transform;
+		// Another player's prop is left to its own client, and stays where it is put.
+		shape.position = new Vector3(0, 1, -25);
+		Host.Step();
+		Assert.Equal(-25, shape.position.z);
+		shape.position = new Vector3(0, -50, 0);
+		Host.Run(1);
+		Assert.Equal("(0.0, -50.0, 0.0)", shape.position.ToString());
 		Assert.Equal(Team.Prop, bob.photonView.owner.customProperties["team"]);
-		Host.Send(spawn, "OnTriggerEnter", me.hunter.GetComponent<Collider>());
-		Assert.Equal("(0.0, 1.0, -10.0)", me.hunter.transform.position.ToString());
-		Host.Send(dead, "OnTriggerEnter", me.hunter.GetComponent<Collider>());
+		// Walking back into the spawn zone: back at SpawnHunter.
+		Host.Run(15);
+		foreach (string line in new[] { "axis Vertical -1", "wait 2.8", "axis Vertical 0" })
+			input.Do(line);
+		Assert.InRange(hunter.position.z, -11, -10);
+		hunter.position = new Vector3(0, -50, 0);
+		Host.Step();
 		Assert.Equal(Team.None, PhotonNetwork.player.customProperties["team"]);
 		Assert.Equal(1, PhotonNetwork.player.customProperties["deaths"]);
 		Assert.Equal(new[] { "Props win!" }, Lines());
 	}
 
 	[Fact]
-	public void TriggersOnProp()
+	public void PropFallsIntoDeadZone()
 	{
 		InMap(Team.Prop, "Bob");
-		Collider shape = ControllerSystem.instance.propController.selectProp.GetComponent<Collider>();
-		shape.transform.position = Vector3.zero;
-		Host.Send(GameObject.Find("SpawnZone").GetComponent<SpawnTrigger>(), "OnTriggerEnter", shape);
-		Assert.Equal("(0.0, 1.0, 10.0)", shape.transform.position.ToString());
-		Host.Send(GameObject.Find("DeadZone").GetComponent<DeadTrigger>(), "OnTriggerEnter", shape);
+		Transform shape = ControllerSystem.instance.propController.selectProp.transform;
+		shape.position = new Vector3(0, 1, -25);
+		Host.Step();
+		Assert.Equal("(0.0, 1.0, 10.0)", shape.position.ToString());
+		// Off the edge of the ground, down to the dead zone.
+		input.Do("axis Horizontal 1");
+		Host.Run(4);
+		Assert.InRange(shape.position.y, -20, 0);
+		Assert.Equal("100", NGUIRoundSystem.instance.healthLabel.text);
+		Host.Run(3);
 		Assert.Equal("0", NGUIRoundSystem.instance.healthLabel.text);
 		Assert.Equal(Team.None, PhotonNetwork.player.customProperties["team"]);
+		Assert.Equal(new[] { "Hunters win!" }, Lines());
 		// No killer, no kill credit.
 		Assert.DoesNotContain(PhotonServer.rpcLog, l => l.StartsWith("PhotonUpdateKills"));
 	}
@@ -226,13 +230,5 @@ public class RoundPartsTests : GameTest
 		Assert.Equal(2, status.pool.Count);
 		RoundSystem.instance.OnSendStatusLine("C", true, null);
 		Assert.Single(status.pool);
-	}
-
-	[Fact]
-	public void RemoteCopiesKinematic()
-	{
-		ControllerSystem bob = InMap(Team.Prop, "Bob")[0];
-		Assert.True(bob.GetComponent<Rigidbody>().isKinematic);
-		Assert.False(ControllerSystem.instance.GetComponent<Rigidbody>().isKinematic);
 	}
 }

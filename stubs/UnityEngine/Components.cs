@@ -41,9 +41,12 @@ namespace UnityEngine
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
+	// Moved by the physics step (Simulation.cs) unless kinematic.
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
+		public bool useGravity = true;
+		internal float velocityY;
 	}
 
 	public class Renderer : Component
@@ -157,7 +160,7 @@ namespace UnityEngine
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
-	// Not simulated: only rays against the boxes of colliders on active objects. A ray starting inside a box misses it.
+	// Rays against the boxes of colliders on active objects. A ray starting inside a box misses it.
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)

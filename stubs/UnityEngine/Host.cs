@@ -163,6 +163,7 @@ namespace UnityEngine
 			Time.real += 0.02;
 			Time.now += 0.02 * Time.timeScale * Host.clockRate;
 			Host.RaiseFrame();
+			Simulation.Step();
 			MonoBehaviour[] snap = behaviours.ToArray();
 			foreach (MonoBehaviour mb in snap)
 			{
