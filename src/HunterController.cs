@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The hunter: the local one walks and shoots props, a remote copy glides to the pose it was
-/// sent.
+/// The hunter: the local one looks, walks and shoots props, a remote copy glides to the pose it
+/// was sent.
 /// </summary>
 public class HunterController : MonoBehaviour
 {
@@ -14,8 +14,11 @@ public class HunterController : MonoBehaviour
 
 	public float speed = 5;
 	public float range = 50;
+	public float lookSpeedX = 9;
+	public float lookSpeedY = 9;
 
 	private bool isMove = true;
+	private float pitch;
 
 	private bool isLerp;
 	private Vector3 lerpPosition;
@@ -34,6 +37,12 @@ public class HunterController : MonoBehaviour
 		}
 	}
 
+	void Start()
+	{
+		OnUpdateOptions();
+		DispatcherSystem.AddEventListener("UpdateOptions", OnUpdateOptions);
+	}
+
 	// A copy switched off forgets the pose it was gliding to.
 	void OnDisable()
 	{
@@ -46,6 +55,11 @@ public class HunterController : MonoBehaviour
 		{
 			if (isMove)
 			{
+				// Yaw turns the hunter, pitch only its camera, which never flips past straight up or down.
+				transform.localRotation *= Quaternion.AngleAxis(qInput.GetAxis("Mouse X") * lookSpeedX, Vector3.up);
+				pitch = Mathf.Clamp(pitch + qInput.GetAxis("Mouse Y") * lookSpeedY, -90f, 90f);
+				hunterCamera.transform.localRotation = Quaternion.AngleAxis(pitch, Vector3.left);
+
 				Vector3 move = transform.forward * qInput.GetAxis("Vertical") + transform.right * qInput.GetAxis("Horizontal");
 				m_FPController.SetPosition(transform.position + move * speed * Time.deltaTime);
 
@@ -83,6 +97,13 @@ public class HunterController : MonoBehaviour
 				NGUIRoundSystem.HitProps();
 			}
 		}
+	}
+
+	// The saved sensitivity times three, as the spectate camera reads it.
+	void OnUpdateOptions()
+	{
+		lookSpeedX = PlayerPrefs.GetInt("Mouse X", 3) * 3;
+		lookSpeedY = PlayerPrefs.GetInt("Mouse Y", 3) * 3;
 	}
 
 	public void OnDead()

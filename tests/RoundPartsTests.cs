@@ -87,6 +87,32 @@ public class RoundPartsTests : GameTest
 	}
 
 	[Fact]
+	public void HunterTurnsToAim()
+	{
+		ControllerSystem bob = InMap(Team.Hunter, "Bob")[0];
+		HunterController hc = ControllerSystem.instance.hunterController;
+		bob.propController.selectProp.transform.position = new Vector3(10, 1, -10);
+		// Held still while the props hide.
+		input.Do("axis Mouse X 1");
+		Host.Run(14);
+		Assert.True(hc.transform.rotation == Quaternion.identity);
+		foreach (string line in new[] { "axis Mouse X 0", "wait 1", "key Fire" })
+			input.Do(line);
+		Assert.DoesNotContain("PhotonDamage->Bob", PhotonServer.rpcLog);
+		// Sensitivity 3 by default, times three: ten frames turn it right onto the prop.
+		foreach (string line in new[] { "axis Mouse X 1", "wait 0.2", "axis Mouse X 0", "key Fire" })
+			input.Do(line);
+		Assert.Contains("PhotonDamage->Bob", PhotonServer.rpcLog);
+		// Pitch turns the camera, up to straight up; a new saved sensitivity counts at once.
+		PlayerPrefs.SetInt("Mouse X", 1);
+		DispatcherSystem.Dispatch("UpdateOptions");
+		foreach (string line in new[] { "axis Mouse X 1", "axis Mouse Y 30", "wait 0.02", "axis Mouse X 0", "axis Mouse Y 0" })
+			input.Do(line);
+		Assert.True(hc.transform.rotation == Quaternion.AngleAxis(93, Vector3.up));
+		Assert.True(hc.hunterCamera.transform.localRotation == Quaternion.AngleAxis(90, Vector3.left));
+	}
+
+	[Fact]
 	public void PropFallsIntoDeadZone()
 	{
 		InMap(Team.Prop, "Bob");
