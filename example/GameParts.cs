@@ -9,6 +9,7 @@ public static partial class Game
 	{
 		GameObject map = Make(name);
 		map.AddComponent<SceneRoot>();
+		map.AddComponent<OtherClients>();
 		List<GameObject> props = new List<GameObject>();
 		foreach (string p in new[] { "Barrel", "Crate", "Bench", "Lamp" })
 		{
@@ -71,7 +72,7 @@ public static partial class Game
 		GameObject wait = Hide(Panel("WaitSprite", hud));
 		wait.AddComponent<UISprite>();
 		UILabel playerName = Label("PlayerNameLabel", hud);
-		UISprite hit = Make("HitSprite", hud).AddComponent<UISprite>();
+		UISprite hit = Panel("HitSprite", hud).AddComponent<UISprite>();
 		hit.alpha = 0;
 		GameObject hunterControls = Hide(Panel("HunterControls", hud));
 		GameObject propControls = Hide(Panel("PropControls", hud));
@@ -207,5 +208,43 @@ public static partial class Game
 		player.AddComponent<Rigidbody>().useGravity = false;
 		player.AddComponent<OnAwakePhysicsSettings>();
 		return player;
+	}
+}
+
+// The other players' clients, whose scripts run on their own machines: each spawns its player once
+// it has joined, and takes its team's part when a round starts, as their RoundSystem does.
+public class OtherClients : MonoBehaviour
+{
+	List<ControllerSystem> copies = new List<ControllerSystem>();
+
+	void Start()
+	{
+		DispatcherSystem.AddEventListener("StartRound", OnStartRound);
+		DispatcherSystem.AddEventListener("StopRound", OnStopRound);
+	}
+
+	void OnPhotonPlayerConnected(PhotonPlayer player)
+	{
+		copies.Add(PhotonServer.InstantiateFor(player, "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>());
+	}
+
+	void OnStartRound()
+	{
+		OnStopRound();
+		foreach (ControllerSystem c in copies)
+		{
+			PhotonPlayer owner = c.photonView.owner;
+			bool hunter = Equals(owner.customProperties["team"], RoundSystem.Team.Hunter);
+			PhotonServer.RpcFrom(owner, c.photonView, hunter ? "SetActiveHunterPhoton" : "SetActivePropPhoton", true, hunter ? RoundSystem.instance.spawnHunter.position : RoundSystem.instance.spawnProp.position);
+			if (!hunter)
+				PhotonServer.RpcFrom(owner, c.photonView, "PhotonSetProp", PropSelectArraySystem.instance.GetRandomName());
+		}
+	}
+
+	void OnStopRound()
+	{
+		copies.RemoveAll(c => c == null);
+		foreach (ControllerSystem c in copies)
+			PhotonServer.RpcFrom(c.photonView.owner, c.photonView, "DeactiveAllPhoton");
 	}
 }

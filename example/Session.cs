@@ -179,7 +179,7 @@ public class Session
 		return "label " + i.name + (shown ? ": " + i.text : " hidden");
 	}
 
-	// Visible = active and not parked off screen (x beyond 1000); labels also need text and alpha.
+	// Visible = active and not parked off screen (x beyond 1000); labels also need text, and widgets alpha.
 	static List<Item> Snap()
 	{
 		List<Item> list = new List<Item>();
@@ -209,7 +209,8 @@ public class Session
 		if (t.position.x <= 1000)
 		{
 			ScreenPanel p = g.GetComponent<ScreenPanel>();
-			if (p != null) list.Add(new Item { key = p, panel = true, path = path });
+			UIWidget w = g.GetComponent<UIWidget>();
+			if (p != null && (w == null || w.alpha > 0.01f)) list.Add(new Item { key = p, panel = true, path = path });
 			UILabel l = g.GetComponent<UILabel>();
 			if (l != null && l.enabled && !string.IsNullOrEmpty(l.text) && l.alpha > 0.01f)
 				list.Add(new Item { key = l, path = path, text = l.text.Trim().Replace("\r", "").Replace("\n", " / ") });

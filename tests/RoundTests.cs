@@ -17,7 +17,8 @@ public class RoundTests : GameTest
 		Session s = new Session(TextWriter.Null);
 		foreach (string line in new[] { "click ConnectButton", "click CreateServerButton", "type RoomNameInput Arena", "click Map: Forest" })
 			s.Do(line);
-		ControllerSystem[] copies = others.Select(n => PhotonServer.InstantiateFor(PhotonServer.AddPlayer(n), "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>()).ToArray();
+		foreach (string n in others)
+			PhotonServer.AddPlayer(n);
 		Host.Step();
 		PhotonPlayer swap = PhotonNetwork.otherPlayers.FirstOrDefault(p => Equals(p.customProperties["team"], me));
 		if (swap != null && !Equals(PhotonNetwork.player.customProperties["team"], me))
@@ -26,15 +27,8 @@ public class RoundTests : GameTest
 			PhotonNetwork.player.SetCustomProperties(new Hashtable { { "team", me } });
 			PhotonServer.RpcFrom(PhotonNetwork.player, RoundSystem.instance.photonView, "PhotonStartRound");
 		}
-		foreach (ControllerSystem c in copies)
-		{
-			bool hunter = Equals(c.photonView.owner.customProperties["team"], Team.Hunter);
-			PhotonServer.RpcFrom(c.photonView.owner, c.photonView, hunter ? "SetActiveHunterPhoton" : "SetActivePropPhoton", true, hunter ? new Vector3(0, 1, -10) : new Vector3(0, 1, 10));
-			if (!hunter)
-				PhotonServer.RpcFrom(c.photonView.owner, c.photonView, "PhotonSetProp", "Crate");
-		}
 		Host.Run(0.2f);
-		return copies;
+		return others.Select(n => GameObject.Find(n).GetComponent<ControllerSystem>()).ToArray();
 	}
 
 	internal static string[] Lines() => StatusGUISystem.instance.labels.Select(t => t.GetComponent<UILabel>().text).ToArray();
@@ -176,7 +170,7 @@ public class RoundTests : GameTest
 		Host.Step();
 		Assert.Single(PhotonServer.rpcLog, "OnStartSetSettings->Cid");
 		// What Cid's own state message does to his copy here.
-		ControllerSystem c = PhotonServer.InstantiateFor(cid, "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>();
+		ControllerSystem c = GameObject.Find("Cid").GetComponent<ControllerSystem>();
 		string pose = "\"posX\":3,\"posY\":1,\"posZ\":4,\"rotX\":0,\"rotY\":0,\"rotZ\":0,\"rotW\":1,";
 		PhotonServer.RpcFrom(cid, c.photonView, "OnStartSetSettings", "0", "{" + pose + "\"name\":\"Bench\",\"defRotX\":0,\"defRotY\":90,\"defRotZ\":0}");
 		Host.Run(1);
