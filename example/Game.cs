@@ -206,3 +206,14 @@ public class ClickHook : MonoBehaviour
 		EventDelegate.Execute(onClick);
 	}
 }
+
+// A kick row's button: a vote against the player whose ID names the row.
+public class KickRowButton : MonoBehaviour
+{
+	public KickGUISystem kick;
+
+	void OnClick()
+	{
+		kick.OnSelectKick(name);
+	}
+}

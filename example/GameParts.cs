@@ -4,11 +4,12 @@ using UnityEngine;
 
 public static partial class Game
 {
-	// Any scene a loaded bundle lists: a few props, the spawn points, a dead zone and a spawn zone.
+	// Any scene a loaded bundle lists: the ground, a few props, the spawn points, a dead zone below and a spawn zone behind the hunters.
 	static void BuildMap(string name)
 	{
 		GameObject map = Make(name);
 		map.AddComponent<SceneRoot>();
+		map.AddComponent<OtherClients>();
 		List<GameObject> props = new List<GameObject>();
 		foreach (string p in new[] { "Barrel", "Crate", "Bench", "Lamp" })
 		{
@@ -20,6 +21,9 @@ public static partial class Game
 		ScenePropsList list = map.AddComponent<ScenePropsList>();
 		list.props = props.ToArray();
 		list.maxDisableProps = 1;
+		GameObject ground = Make("Ground", map);
+		ground.transform.localScale = new Vector3(30, 1, 60);
+		ground.AddComponent<Collider>();
 		Make("SpawnHunter", map).transform.position = new Vector3(0, 1, -10);
 		Make("SpawnProp", map).transform.position = new Vector3(0, 1, 10);
 		GameObject dead = Make("DeadZone", map);
@@ -28,7 +32,8 @@ public static partial class Game
 		dead.AddComponent<Collider>().isTrigger = true;
 		dead.AddComponent<DeadTrigger>();
 		GameObject spawn = Make("SpawnZone", map);
-		spawn.transform.position = new Vector3(0, 0, -30);
+		spawn.transform.position = new Vector3(0, 1, -25);
+		spawn.transform.localScale = new Vector3(30, 2, 2);
 		spawn.AddComponent<Collider>().isTrigger = true;
 		spawn.AddComponent<SpawnTrigger>();
 
@@ -67,7 +72,7 @@ public static partial class Game
 		GameObject wait = Hide(Panel("WaitSprite", hud));
 		wait.AddComponent<UISprite>();
 		UILabel playerName = Label("PlayerNameLabel", hud);
-		UISprite hit = Make("HitSprite", hud).AddComponent<UISprite>();
+		UISprite hit = Panel("HitSprite", hud).AddComponent<UISprite>();
 		hit.alpha = 0;
 		GameObject hunterControls = Hide(Panel("HunterControls", hud));
 		GameObject propControls = Hide(Panel("PropControls", hud));
@@ -106,6 +111,7 @@ public static partial class Game
 		kicks.target = kickRow.gameObject;
 		kicks.parent = kick.transform;
 		kicks.labels = new List<GameObject>();
+		kickRow.gameObject.AddComponent<KickRowButton>().kick = kicks;
 		NGUISetActive open = Make("KickButton", hud).AddComponent<NGUISetActive>();
 		open.gameObject.AddComponent<UILabel>().text = "Kick";
 		open.Activate = new[] { kick };
@@ -181,6 +187,8 @@ public static partial class Game
 		ShowPlayerName hunterName = hunterCam.AddComponent<ShowPlayerName>();
 		hunterName.player = ShowPlayerName.PlayerEnum.Hunter;
 		hunterName.cam = hc.hunterCamera;
+		// The prop's own body falls and lands with its shape (a child collider); remote copies make it kinematic.
+		prop.AddComponent<OnAwakePhysicsSettings>();
 		prop.AddComponent<PropGrounded>();
 		ShowPlayerName spectateName = spectate.AddComponent<ShowPlayerName>();
 		spectateName.player = ShowPlayerName.PlayerEnum.Spectate;
@@ -196,8 +204,47 @@ public static partial class Game
 		cs.propController = player.AddComponent<PropController>();
 		cs.spectateCamera = spectate;
 		cs.spectateCameraController = sc;
-		player.AddComponent<Rigidbody>();
+		// The root stays put: its body only carries the hunter's collider into triggers.
+		player.AddComponent<Rigidbody>().useGravity = false;
 		player.AddComponent<OnAwakePhysicsSettings>();
 		return player;
+	}
+}
+
+// The other players' clients, whose scripts run on their own machines: each spawns its player once
+// it has joined, and takes its team's part when a round starts, as their RoundSystem does.
+public class OtherClients : MonoBehaviour
+{
+	List<ControllerSystem> copies = new List<ControllerSystem>();
+
+	void Start()
+	{
+		DispatcherSystem.AddEventListener("StartRound", OnStartRound);
+		DispatcherSystem.AddEventListener("StopRound", OnStopRound);
+	}
+
+	void OnPhotonPlayerConnected(PhotonPlayer player)
+	{
+		copies.Add(PhotonServer.InstantiateFor(player, "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>());
+	}
+
+	void OnStartRound()
+	{
+		OnStopRound();
+		foreach (ControllerSystem c in copies)
+		{
+			PhotonPlayer owner = c.photonView.owner;
+			bool hunter = Equals(owner.customProperties["team"], RoundSystem.Team.Hunter);
+			PhotonServer.RpcFrom(owner, c.photonView, hunter ? "SetActiveHunterPhoton" : "SetActivePropPhoton", true, hunter ? RoundSystem.instance.spawnHunter.position : RoundSystem.instance.spawnProp.position);
+			if (!hunter)
+				PhotonServer.RpcFrom(owner, c.photonView, "PhotonSetProp", PropSelectArraySystem.instance.GetRandomName());
+		}
+	}
+
+	void OnStopRound()
+	{
+		copies.RemoveAll(c => c == null);
+		foreach (ControllerSystem c in copies)
+			PhotonServer.RpcFrom(c.photonView.owner, c.photonView, "DeactiveAllPhoton");
 	}
 }

@@ -14,7 +14,7 @@ public static class Program
 			Application.LoadLevel(0);
 		Host.Run(args.Length > 0 ? 0.5f : 2);
 		if (!Console.IsInputRedirected)
-			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | alert BUTTON | key NAME | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
+			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | alert BUTTON | key NAME | axis NAME VALUE | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
 		Session session = new Session(Console.Out);
 		session.Show();
 		string line;

@@ -87,6 +87,11 @@ public class Session
 				Host.Step();
 				qInput.SetKeyUp(rest);
 				break;
+			case "axis":
+				int cut = rest.LastIndexOf(' ');
+				if (cut < 0) return "usage: axis NAME VALUE";
+				Input.SetAxis(rest.Substring(0, cut), float.Parse(rest.Substring(cut + 1), CultureInfo.InvariantCulture));
+				return null;
 			case "wait":
 				Host.Run(float.Parse(rest, CultureInfo.InvariantCulture));
 				return null;
@@ -106,7 +111,7 @@ public class Session
 				PhotonServer.AddPlayer(rest);
 				break;
 			default:
-				return "unknown command '" + cmd + "' (click, call, type, alert, key, wait, show, load, room, join, quit)";
+				return "unknown command '" + cmd + "' (click, call, type, alert, key, axis, wait, show, load, room, join, quit)";
 		}
 		for (int i = 0; i < 2 && !Done; i++) Host.Step();
 		return null;
@@ -179,7 +184,7 @@ public class Session
 		return "label " + i.name + (shown ? ": " + i.text : " hidden");
 	}
 
-	// Visible = active and not parked off screen (x beyond 1000); labels also need text and alpha.
+	// Visible = active and not parked off screen (x beyond 1000); labels also need text, and widgets alpha.
 	static List<Item> Snap()
 	{
 		List<Item> list = new List<Item>();
@@ -209,7 +214,8 @@ public class Session
 		if (t.position.x <= 1000)
 		{
 			ScreenPanel p = g.GetComponent<ScreenPanel>();
-			if (p != null) list.Add(new Item { key = p, panel = true, path = path });
+			UIWidget w = g.GetComponent<UIWidget>();
+			if (p != null && (w == null || w.alpha > 0.01f)) list.Add(new Item { key = p, panel = true, path = path });
 			UILabel l = g.GetComponent<UILabel>();
 			if (l != null && l.enabled && !string.IsNullOrEmpty(l.text) && l.alpha > 0.01f)
 				list.Add(new Item { key = l, path = path, text = l.text.Trim().Replace("\r", "").Replace("\n", " / ") });

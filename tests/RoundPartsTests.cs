@@ -14,30 +14,25 @@ public class RoundPartsTests : GameTest
 	static Session input => new Session(TextWriter.Null);
 
 	[Fact]
-	public void PropMovesAndResets()
+	public void PropWalksJumpsAndLands()
 	{
 		InMap(Team.Prop, "Bob");
 		PropController pc = ControllerSystem.instance.propController;
 		PropGrounded g = ControllerSystem.instance.prop.GetComponent<PropGrounded>();
 		Transform shape = pc.selectProp.transform;
-		Input.SetAxis("Horizontal", 1);
-		Host.Run(1);
-		Input.SetAxis("Horizontal", 0);
-		Host.Step();
+		foreach (string line in new[] { "axis Horizontal 1", "wait 1", "axis Horizontal 0" })
+			input.Do(line);
 		Assert.InRange(shape.position.x, 4.8f, 5.2f);
+		// Up from the ground only: the jump, the fall back, then another jump.
 		input.Do("key Jump");
-		Assert.Equal(1, shape.position.y);
-		// Grounded while any contact lasts; the count never goes below zero.
-		Host.Send(g, "OnCollisionEnter", new Collision());
-		Host.Send(g, "OnCollisionEnter", new Collision());
-		Host.Send(g, "OnCollisionExit", new Collision());
 		input.Do("key Jump");
-		Assert.Equal(3, shape.position.y);
-		Host.Send(g, "OnCollisionExit", new Collision());
-		Host.Send(g, "OnCollisionExit", new Collision());
+		Assert.InRange(shape.position.y, 2.9f, 3);
 		Assert.False(pc.controllerSettings.grounded);
-		Host.Send(g, "OnCollisionEnter", new Collision());
+		Host.Run(0.7f);
+		Assert.Equal(1, shape.position.y, 3);
 		Assert.True(pc.controllerSettings.grounded);
+		input.Do("key Jump");
+		Assert.InRange(shape.position.y, 2.9f, 3);
 		input.Do("key Rotate");
 		Assert.True(shape.rotation == Quaternion.AngleAxis(45, Vector3.up));
 		pc.selectProp.defaultRotation = new Vector3(0, 90, 0);
@@ -67,38 +62,73 @@ public class RoundPartsTests : GameTest
 	}
 
 	[Fact]
-	public void TriggersOnHunter()
+	public void HunterInZones()
 	{
 		ControllerSystem bob = InMap(Team.Hunter, "Bob")[0];
-		ControllerSystem me = ControllerSystem.instance;
-		Component spawn = GameObject.Find("SpawnZone").GetComponent<SpawnTrigger>(), dead = GameObject.Find("DeadZone").GetComponent<DeadTrigger>();
-		Collider shape = bob.propController.selectProp.GetComponent<Collider>();
-		shape.transform.position = Vector3.zero;
-		me.hunter.transform.position = Vector3.zero;
-		// Another player's prop is left to its own client.
-		Host.Send(spawn, "OnTriggerEnter", shape);
-		Host.Send(dead, "OnTriggerEnter", shape);
-		Assert.Equal(Vector3.zero, shape.transform.position);
+		Transform hunter = ControllerSystem.instance.hunter.transform, shape = bob.propController.selectProp.transform;
+		// Another player's prop is left to its own client, and stays where it is put.
+		shape.position = new Vector3(0, 1, -25);
+		Host.Step();
+		Assert.Equal(-25, shape.position.z);
+		shape.position = new Vector3(0, -50, 0);
+		Host.Run(1);
+		Assert.Equal("(0.0, -50.0, 0.0)", shape.position.ToString());
 		Assert.Equal(Team.Prop, bob.photonView.owner.customProperties["team"]);
-		Host.Send(spawn, "OnTriggerEnter", me.hunter.GetComponent<Collider>());
-		Assert.Equal("(0.0, 1.0, -10.0)", me.hunter.transform.position.ToString());
-		Host.Send(dead, "OnTriggerEnter", me.hunter.GetComponent<Collider>());
+		// Walking back into the spawn zone: back at SpawnHunter.
+		Host.Run(15);
+		foreach (string line in new[] { "axis Vertical -1", "wait 2.8", "axis Vertical 0" })
+			input.Do(line);
+		Assert.InRange(hunter.position.z, -11, -10);
+		hunter.position = new Vector3(0, -50, 0);
+		Host.Step();
 		Assert.Equal(Team.None, PhotonNetwork.player.customProperties["team"]);
 		Assert.Equal(1, PhotonNetwork.player.customProperties["deaths"]);
 		Assert.Equal(new[] { "Props win!" }, Lines());
 	}
 
 	[Fact]
-	public void TriggersOnProp()
+	public void HunterTurnsToAim()
+	{
+		ControllerSystem bob = InMap(Team.Hunter, "Bob")[0];
+		HunterController hc = ControllerSystem.instance.hunterController;
+		bob.propController.selectProp.transform.position = new Vector3(10, 1, -10);
+		// Held still while the props hide.
+		input.Do("axis Mouse X 1");
+		Host.Run(14);
+		Assert.True(hc.transform.rotation == Quaternion.identity);
+		foreach (string line in new[] { "axis Mouse X 0", "wait 1", "key Fire" })
+			input.Do(line);
+		Assert.DoesNotContain("PhotonDamage->Bob", PhotonServer.rpcLog);
+		// Sensitivity 3 by default, times three: ten frames turn it right onto the prop.
+		foreach (string line in new[] { "axis Mouse X 1", "wait 0.2", "axis Mouse X 0", "key Fire" })
+			input.Do(line);
+		Assert.Contains("PhotonDamage->Bob", PhotonServer.rpcLog);
+		// Pitch turns the camera, up to straight up; a new saved sensitivity counts at once.
+		PlayerPrefs.SetInt("Mouse X", 1);
+		DispatcherSystem.Dispatch("UpdateOptions");
+		foreach (string line in new[] { "axis Mouse X 1", "axis Mouse Y 30", "wait 0.02", "axis Mouse X 0", "axis Mouse Y 0" })
+			input.Do(line);
+		Assert.True(hc.transform.rotation == Quaternion.AngleAxis(93, Vector3.up));
+		Assert.True(hc.hunterCamera.transform.localRotation == Quaternion.AngleAxis(90, Vector3.left));
+	}
+
+	[Fact]
+	public void PropFallsIntoDeadZone()
 	{
 		InMap(Team.Prop, "Bob");
-		Collider shape = ControllerSystem.instance.propController.selectProp.GetComponent<Collider>();
-		shape.transform.position = Vector3.zero;
-		Host.Send(GameObject.Find("SpawnZone").GetComponent<SpawnTrigger>(), "OnTriggerEnter", shape);
-		Assert.Equal("(0.0, 1.0, 10.0)", shape.transform.position.ToString());
-		Host.Send(GameObject.Find("DeadZone").GetComponent<DeadTrigger>(), "OnTriggerEnter", shape);
+		Transform shape = ControllerSystem.instance.propController.selectProp.transform;
+		shape.position = new Vector3(0, 1, -25);
+		Host.Step();
+		Assert.Equal("(0.0, 1.0, 10.0)", shape.position.ToString());
+		// Off the edge of the ground, down to the dead zone.
+		input.Do("axis Horizontal 1");
+		Host.Run(4);
+		Assert.InRange(shape.position.y, -20, 0);
+		Assert.Equal("100", NGUIRoundSystem.instance.healthLabel.text);
+		Host.Run(3);
 		Assert.Equal("0", NGUIRoundSystem.instance.healthLabel.text);
 		Assert.Equal(Team.None, PhotonNetwork.player.customProperties["team"]);
+		Assert.Equal(new[] { "Hunters win!" }, Lines());
 		// No killer, no kill credit.
 		Assert.DoesNotContain(PhotonServer.rpcLog, l => l.StartsWith("PhotonUpdateKills"));
 	}
@@ -128,9 +158,10 @@ public class RoundPartsTests : GameTest
 		Assert.Equal(2, rows.Length);
 		Assert.Contains(rows, r => r.playerName.text == "Bob" && r.deaths.text == "2");
 		Assert.Equal(-20, rows[0].transform.localPosition.y);
-		// Refreshed every two seconds on the same rows.
+		// Refreshed every two seconds on the same rows, with the loopback's latency.
+		PhotonServer.latency = 45;
 		Host.Run(2.1f);
-		Assert.Equal("30", rows.First(r => r.playerName.text == PhotonNetwork.player.name).ping.text);
+		Assert.Equal("45", rows.First(r => r.playerName.text == PhotonNetwork.player.name).ping.text);
 		Assert.Equal(3, panel.GetComponentsInChildren<StatisticsPlayerInfo>(true).Length);
 		input.Do("key CloseStats");
 		Assert.False(panel.root.activeSelf);
@@ -156,7 +187,7 @@ public class RoundPartsTests : GameTest
 		input.Do("key Jump");
 		input.Do("key Jump");
 		Host.Run(2);
-		Assert.Equal(30, PhotonNetwork.player.customProperties["ping"]);
+		Assert.Equal(0, PhotonNetwork.player.customProperties["ping"]);
 		Host.Run(58);
 		Assert.Equal(2, PlayGameServices.achievementSteps["ACHIEVEMENT_JUMPER_ID"]);
 		Host.Run(60);
@@ -178,7 +209,8 @@ public class RoundPartsTests : GameTest
 		Assert.Equal("", label.text);
 		PhotonServer.RpcFrom(bob.photonView.owner, bob.photonView, "SetActiveHunterPhoton", true, new Vector3(0, 1, 0));
 		Host.Run(0.2f);
-		Assert.Equal("Bob", label.text);
+		for (int i = 0; i < 10; i++, Host.Step())
+			Assert.Equal("Bob", label.text);
 		ControllerSystem.instance.hunter.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
 		Host.Run(0.2f);
 		Assert.Equal("", label.text);
@@ -224,13 +256,5 @@ public class RoundPartsTests : GameTest
 		Assert.Equal(2, status.pool.Count);
 		RoundSystem.instance.OnSendStatusLine("C", true, null);
 		Assert.Single(status.pool);
-	}
-
-	[Fact]
-	public void RemoteCopiesKinematic()
-	{
-		ControllerSystem bob = InMap(Team.Prop, "Bob")[0];
-		Assert.True(bob.GetComponent<Rigidbody>().isKinematic);
-		Assert.False(ControllerSystem.instance.GetComponent<Rigidbody>().isKinematic);
 	}
 }

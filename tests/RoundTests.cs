@@ -17,7 +17,8 @@ public class RoundTests : GameTest
 		Session s = new Session(TextWriter.Null);
 		foreach (string line in new[] { "click ConnectButton", "click CreateServerButton", "type RoomNameInput Arena", "click Map: Forest" })
 			s.Do(line);
-		ControllerSystem[] copies = others.Select(n => PhotonServer.InstantiateFor(PhotonServer.AddPlayer(n), "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>()).ToArray();
+		foreach (string n in others)
+			PhotonServer.AddPlayer(n);
 		Host.Step();
 		PhotonPlayer swap = PhotonNetwork.otherPlayers.FirstOrDefault(p => Equals(p.customProperties["team"], me));
 		if (swap != null && !Equals(PhotonNetwork.player.customProperties["team"], me))
@@ -26,15 +27,8 @@ public class RoundTests : GameTest
 			PhotonNetwork.player.SetCustomProperties(new Hashtable { { "team", me } });
 			PhotonServer.RpcFrom(PhotonNetwork.player, RoundSystem.instance.photonView, "PhotonStartRound");
 		}
-		foreach (ControllerSystem c in copies)
-		{
-			bool hunter = Equals(c.photonView.owner.customProperties["team"], Team.Hunter);
-			PhotonServer.RpcFrom(c.photonView.owner, c.photonView, hunter ? "SetActiveHunterPhoton" : "SetActivePropPhoton", true, hunter ? new Vector3(0, 1, -10) : new Vector3(0, 1, 10));
-			if (!hunter)
-				PhotonServer.RpcFrom(c.photonView.owner, c.photonView, "PhotonSetProp", "Crate");
-		}
 		Host.Run(0.2f);
-		return copies;
+		return others.Select(n => GameObject.Find(n).GetComponent<ControllerSystem>()).ToArray();
 	}
 
 	internal static string[] Lines() => StatusGUISystem.instance.labels.Select(t => t.GetComponent<UILabel>().text).ToArray();
@@ -176,7 +170,7 @@ public class RoundTests : GameTest
 		Host.Step();
 		Assert.Single(PhotonServer.rpcLog, "OnStartSetSettings->Cid");
 		// What Cid's own state message does to his copy here.
-		ControllerSystem c = PhotonServer.InstantiateFor(cid, "Player", Vector3.zero, Quaternion.identity).GetComponent<ControllerSystem>();
+		ControllerSystem c = GameObject.Find("Cid").GetComponent<ControllerSystem>();
 		string pose = "\"posX\":3,\"posY\":1,\"posZ\":4,\"rotX\":0,\"rotY\":0,\"rotZ\":0,\"rotW\":1,";
 		PhotonServer.RpcFrom(cid, c.photonView, "OnStartSetSettings", "0", "{" + pose + "\"name\":\"Bench\",\"defRotX\":0,\"defRotY\":90,\"defRotZ\":0}");
 		Host.Run(1);
@@ -189,6 +183,15 @@ public class RoundTests : GameTest
 		Assert.Equal(ControllerSystem.ActiveControllerEnum.Hunter, c.activeController);
 		Assert.Equal("(3.0, 1.0, 4.0)", c.hunter.transform.position.ToString());
 		Assert.Equal("Skin2", c.hunterController.model.material.name);
+		// Switched off and on again for a later round, the copy stays where it is put.
+		PhotonServer.RpcFrom(cid, c.photonView, "DeactiveAllPhoton");
+		Host.Step();
+		PhotonServer.RpcFrom(cid, c.photonView, "SetActivePropPhoton", true, Vector3.zero);
+		PhotonServer.RpcFrom(cid, c.photonView, "PhotonSetProp", "Crate");
+		PhotonServer.RpcFrom(cid, c.photonView, "SetActiveHunterPhoton", true, Vector3.zero);
+		Host.Run(1);
+		Assert.Equal(Vector3.zero, c.propController.selectProp.transform.position);
+		Assert.Equal(Vector3.zero, c.hunter.transform.position);
 	}
 
 	[Fact]
@@ -215,25 +218,31 @@ public class RoundTests : GameTest
 	[Fact]
 	public void KickVote()
 	{
-		ControllerSystem[] copies = InMap(Team.Prop, "Bob", "Ann");
-		PhotonPlayer bob = copies[0].photonView.owner, ann = copies[1].photonView.owner;
-		GameObject.Find("KickButton").SendMessage("OnClick");
+		ControllerSystem[] copies = InMap(Team.Prop, "Bob", "Ann", "Cid");
+		PhotonPlayer bob = copies[0].photonView.owner, ann = copies[1].photonView.owner, cid = copies[2].photonView.owner;
+		Session s = new Session(TextWriter.Null);
+		s.Do("click KickButton");
 		KickGUISystem gui = GameObject.Find("Kick").GetComponent<KickGUISystem>();
-		Assert.Equal(new[] { "Bob", "Ann" }, gui.labels.Select(l => l.GetComponent<UILabel>().text));
-		gui.OnSelectKick(gui.labels[0].name);
+		Assert.Equal(new[] { "Bob", "Ann", "Cid" }, gui.labels.Select(l => l.GetComponent<UILabel>().text));
+		// A vote from a player who has since left no longer counts.
+		PhotonServer.RpcFrom(cid, KickSystem.instance.photonView, "PhotonKickVote", cid.ID, bob.ID);
+		PhotonServer.RemovePlayer(cid);
+		s.Do("click " + bob.ID);
 		Assert.Contains("PhotonKickVote->MasterClient", PhotonServer.rpcLog);
-		PhotonServer.RpcFrom(PhotonNetwork.player, KickSystem.instance.photonView, "PhotonKickVote", PhotonNetwork.player.ID, bob.ID);
 		Assert.Equal(3, PhotonNetwork.playerList.Length);
 		// Once a round: the second pick only shows a toast.
-		gui.OnSelectKick(gui.labels[1].name);
+		s.Do("click " + ann.ID);
 		Assert.Single(PhotonServer.rpcLog, "PhotonKickVote->MasterClient");
 		Assert.Equal("You can vote to kick again next round", EtceteraAndroid.lastToast);
 		// More than half of the others.
 		PhotonServer.RpcFrom(ann, KickSystem.instance.photonView, "PhotonKickVote", ann.ID, bob.ID);
 		Assert.Equal(new[] { PhotonNetwork.player.name, "Ann" }, PhotonNetwork.playerList.Select(p => p.name));
-		Assert.Equal(new[] { "Bob was kicked" }, Lines());
+		Assert.Contains("Bob was kicked", Lines());
 		Host.Step();
 		Assert.True(copies[0] == null);
+		// A vote against the master kicks nobody and says nothing.
+		PhotonServer.RpcFrom(ann, KickSystem.instance.photonView, "PhotonKickVote", ann.ID, PhotonNetwork.player.ID);
+		Assert.Single(Lines(), l => l.EndsWith("was kicked"));
 		// Next round: a pick of a player who left rebuilds the list.
 		RoundSystem.instance.PropWin();
 		Host.Run(5.1f);
