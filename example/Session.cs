@@ -163,7 +163,7 @@ public class Session
 		foreach (Item i in last)
 		{
 			// Not the labels of a panel just hidden, nor what a scene load destroyed.
-			if (after.ContainsKey(i.key) || (loaded && i.key == null) || gone.Exists(p => i.path.StartsWith(p + "/"))) continue;
+			if (after.ContainsKey(i.key) || (loaded && i.key == null) || i.path == "/you" || gone.Exists(p => i.path.StartsWith(p + "/"))) continue;
 			if (i.panel) gone.Add(i.path);
 			lines.Add(Line(i, false));
 		}
@@ -181,6 +181,7 @@ public class Session
 	static string Line(Item i, bool shown)
 	{
 		if (i.panel) return "panel " + i.name + (shown ? " shown" : " hidden");
+		if (i.path == "/you") return "you at " + i.text;
 		return "label " + i.name + (shown ? ": " + i.text : " hidden");
 	}
 
@@ -203,6 +204,10 @@ public class Session
 				}
 			}
 		}
+		// Where this player's prop or hunter stands, which its camera shows as it moves.
+		ControllerSystem me = ControllerSystem.instance;
+		GameObject part = me == null ? null : me.prop.activeSelf && me.propController.selectProp != null ? me.propController.selectProp.gameObject : me.hunter.activeSelf ? me.hunter : null;
+		if (part != null) list.Add(new Item { key = me, path = "/you", name = "you", text = part.transform.position.ToString() });
 		return list;
 	}
 
