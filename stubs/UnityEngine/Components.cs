@@ -33,6 +33,14 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 		public bool isTrigger;
+
+		internal void Bounds(out Vector3 lo, out Vector3 hi)
+		{
+			Vector3 s = go.tr.lossyScale;
+			Vector3 h = Vector3.Scale(size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))) * 0.5f, m = go.tr.position + center;
+			lo = m - h;
+			hi = m + h;
+		}
 	}
 
 	public class Collision
@@ -193,15 +201,15 @@ namespace UnityEngine
 
 		static bool Hit(Ray ray, Collider col, out float dist)
 		{
-			Vector3 s = Abs(col.go.tr.lossyScale);
-			Vector3 c = col.go.tr.position + col.center, h = Vector3.Scale(col.size, s) * 0.5f;
+			Vector3 min, max;
+			col.Bounds(out min, out max);
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			dist = 0;
 			for (int i = 0; i < 3; i++)
 			{
 				float o = i == 0 ? ray.origin.x : i == 1 ? ray.origin.y : ray.origin.z;
 				float d = i == 0 ? ray.direction.x : i == 1 ? ray.direction.y : ray.direction.z;
-				float lo = (i == 0 ? c.x - h.x : i == 1 ? c.y - h.y : c.z - h.z), hi = (i == 0 ? c.x + h.x : i == 1 ? c.y + h.y : c.z + h.z);
+				float lo = i == 0 ? min.x : i == 1 ? min.y : min.z, hi = i == 0 ? max.x : i == 1 ? max.y : max.z;
 				if (Math.Abs(d) < 1e-8f)
 				{
 					if (o < lo || o > hi) return false;
@@ -221,11 +229,6 @@ namespace UnityEngine
 			if (near < 0) return false;
 			dist = near;
 			return true;
-		}
-
-		static Vector3 Abs(Vector3 v)
-		{
-			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 		}
 	}
 

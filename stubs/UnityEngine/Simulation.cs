@@ -75,12 +75,12 @@ namespace UnityEngine
 			{
 				if (!ReferenceEquals(owner[i], rb)) continue;
 				Vector3 lo, hi;
-				Box(all[i], out lo, out hi);
+				all[i].Bounds(out lo, out hi);
 				for (int j = 0; j < all.Count; j++)
 				{
 					if (ReferenceEquals(owner[j], rb) || all[j].isTrigger || !Overlap(all[i], all[j], 0)) continue;
 					Vector3 olo, ohi;
-					Box(all[j], out olo, out ohi);
+					all[j].Bounds(out olo, out ohi);
 					if (ohi.y < (lo.y + hi.y) / 2) lift = Math.Max(lift, ohi.y - lo.y);
 				}
 			}
@@ -107,20 +107,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		static void Box(Collider c, out Vector3 lo, out Vector3 hi)
-		{
-			Vector3 s = c.go.tr.lossyScale;
-			Vector3 h = Vector3.Scale(c.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))) * 0.5f, m = c.go.tr.position + c.center;
-			lo = m - h;
-			hi = m + h;
-		}
-
 		// Boxes that overlap, or come within margin of each other.
 		static bool Overlap(Collider a, Collider b, float margin)
 		{
 			Vector3 alo, ahi, blo, bhi;
-			Box(a, out alo, out ahi);
-			Box(b, out blo, out bhi);
+			a.Bounds(out alo, out ahi);
+			b.Bounds(out blo, out bhi);
 			return alo.x < bhi.x + margin && blo.x < ahi.x + margin && alo.y < bhi.y + margin && blo.y < ahi.y + margin && alo.z < bhi.z + margin && blo.z < ahi.z + margin;
 		}
 
