@@ -125,8 +125,7 @@ namespace UnityEngine
 			get
 			{
 				if (!playing) return offset;
-				float t = offset + (float)(Time.now - startAt);
-				return clip != null && t >= clip.length ? 0 : t;
+				return clip != null && played >= clip.length ? 0 : played;
 			}
 			set
 			{
@@ -135,7 +134,10 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { return playing && (clip == null || offset + (float)(Time.now - startAt) < clip.length); } }
+		public bool isPlaying { get { return playing && (clip == null || played < clip.length); } }
+
+		// Where playback is on the clock, past the clip's end too.
+		float played { get { return offset + (float)(Time.now - startAt); } }
 
 		public void Play()
 		{
