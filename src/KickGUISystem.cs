@@ -58,6 +58,7 @@ public class KickGUISystem : MonoBehaviour
 	{
 		for(int i = 0; i < labels.Count; i++)
 		{
+			labels[i].SetActive(false);
 			pool.Add(labels[i]);
 		}
 		

@@ -240,6 +240,10 @@ public class RoundTests : GameTest
 		Assert.Contains("Bob was kicked", Lines());
 		Host.Step();
 		Assert.True(copies[0] == null);
+		// Reopened, the list shows only those still here.
+		s.Do("click KickClose");
+		s.Do("click KickButton");
+		Assert.Equal(new[] { "Ann" }, gui.GetComponentsInChildren<KickRowButton>().Select(r => r.GetComponent<UILabel>().text));
 		// A vote against the master kicks nobody and says nothing.
 		PhotonServer.RpcFrom(ann, KickSystem.instance.photonView, "PhotonKickVote", ann.ID, PhotonNetwork.player.ID);
 		Assert.Single(Lines(), l => l.EndsWith("was kicked"));
