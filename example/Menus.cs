@@ -140,6 +140,10 @@ public static partial class Game
 		UISlider maxSlider = Make("MaxPlayersSlider", create).AddComponent<UISlider>();
 		maxSlider.value = 0.5f;
 		maxSlider.onChange.Add(new EventDelegate(cs.SetMaxPlayers));
+		// The panel's map row, with the map as the inspector holds it (JsonMaps.json's Forest).
+		GameObject mapRow = Make("Map: Forest", create);
+		mapRow.AddComponent<UILabel>().text = "Forest";
+		mapRow.AddComponent<mSelectMap>().map = new mSelectMap.MapClass { mapName = "Forest", mapUrl = "https://files.example/Maps/Forest", mapVersion = 1 };
 
 		FPSMeter fps = Make("FPSMeter", ui).AddComponent<FPSMeter>();
 		fps.label = Label("FPSLabel", fps.gameObject);

@@ -78,6 +78,12 @@ public class Session
 				if (field.GetComponent<UILabel>() != null) field.GetComponent<UILabel>().text = input.value;
 				EventDelegate.Execute(input.onSubmit);
 				break;
+			case "slide":
+				int at = rest.LastIndexOf(' ');
+				GameObject bar = at < 0 ? null : GameObject.Find(rest.Substring(0, at));
+				if (bar == null || bar.GetComponent<UIProgressBar>() == null) return "usage: slide NAME VALUE (an active slider, 0 to 1)";
+				bar.GetComponent<UIProgressBar>().value = float.Parse(rest.Substring(at + 1), CultureInfo.InvariantCulture);
+				break;
 			case "alert":
 				if (AndroidNativeFunctions.alert == null) return "no open alert";
 				AndroidNativeFunctions.PressButton((DialogInterface)Enum.Parse(typeof(DialogInterface), rest));
@@ -111,7 +117,7 @@ public class Session
 				PhotonServer.AddPlayer(rest);
 				break;
 			default:
-				return "unknown command '" + cmd + "' (click, call, type, alert, key, axis, wait, show, load, room, join, quit)";
+				return "unknown command '" + cmd + "' (click, call, type, slide, alert, key, axis, wait, show, load, room, join, quit)";
 		}
 		for (int i = 0; i < 2 && !Done; i++) Host.Step();
 		return null;

@@ -21,4 +21,15 @@ public class mPhotonSettings : MonoBehaviour {
 		
 		PhotonNetwork.JoinRoom(room.name);
 	}
+	
+	public void OnCreateRoom (string name, int maxPlayers, ExitGames.Client.Photon.Hashtable properties) {
+		PhotonNetwork.playerName = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Nick");
+		
+		PhotonNetwork.CreateRoom(name, true, true, maxPlayers, properties, null);
+	}
+	
+	// The creator loads the room's map; clients who join follow it.
+	private void OnCreatedRoom () {
+		Application.LoadLevel(RoomCustomPropertiesStatic.GetMapName(PhotonNetwork.room));
+	}
 }

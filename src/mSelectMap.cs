@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class mSelectMap : MonoBehaviour {
 	
+	// The map this row creates a room on.
+	public MapClass map;
+	
 	[System.Serializable]
 	public class MapClass {
 		
@@ -11,5 +14,11 @@ public class mSelectMap : MonoBehaviour {
 		
 		public int mapVersion;
 		
+	}
+	
+	private void OnClick () {
+		mDownloadMap.OnDownloadMap(map, delegate () {
+			mPhotonSettings.instance.OnCreateRoom(mCreateServer.instance.serverName.value, mCreateServer.instance.maxPlayers, RoomCustomPropertiesStatic.CreateRoomHashtable(PhotonNetwork.room, map.mapName, map.mapUrl, map.mapVersion));
+		});
 	}
 }

@@ -118,6 +118,17 @@ public class MenuTests : GameTest
 		Assert.Equal("Forest", Application.loadedLevelName);
 	}
 
+	// The room this client created on the downloaded Forest, with that nick, and the map loaded.
+	static void Created(string name, int maxPlayers, string nick)
+	{
+		Assert.True(Caching.IsVersionCached(Forest + "Web", 1));
+		Room room = PhotonNetwork.room;
+		Assert.True(room.name == name && room.maxPlayers == maxPlayers && PhotonNetwork.isMasterClient);
+		Assert.Equal(new object[] { "Forest", Forest, 1 }, new[] { room.customProperties["mapName"], room.customProperties["mapUrl"], room.customProperties["mapVersion"] });
+		Assert.Equal(nick, PhotonNetwork.playerName);
+		Assert.Equal("Forest", Application.loadedLevelName);
+	}
+
 	[Fact]
 	public void CreateServerFromMapRow()
 	{
@@ -129,12 +140,23 @@ public class MenuTests : GameTest
 		Ui.Click("Map: Forest");
 		Assert.Equal("Download the map. Please wait...", Ui.Text("MenuLabel"));
 		Host.Run(0.5f);
-		Assert.True(Caching.IsVersionCached(Forest + "Web", 1));
-		Room room = PhotonNetwork.room;
-		Assert.True(room.name == "My room" && room.maxPlayers == 8 && PhotonNetwork.isMasterClient);
-		Assert.Equal(new object[] { "Forest", Forest, 1 }, new[] { room.customProperties["mapName"], room.customProperties["mapUrl"], room.customProperties["mapVersion"] });
-		Assert.Equal("Bob", PhotonNetwork.playerName);
-		Assert.Equal("Forest", Application.loadedLevelName);
+		Created("My room", 8, "Bob");
+	}
+
+	[Fact]
+	public void MMenuMapRowCreatesRoom()
+	{
+		Ui.Load<mPanelSystem>("mMenu");
+		ObscuredPrefs.SetString("Nick", "Bob");
+		Ui.Show("CreateServer");
+		Ui.Type("ServerNameInput My room");
+		GameObject.Find("MaxPlayersSlider").GetComponent<UISlider>().value = 0.35f;
+		Ui.Click("Map: Forest");
+		Host.Run(0.5f);
+		Created("My room", 8, "Bob");
+		PhotonServer.AddPlayer("Ann");
+		Host.Run(0.2f);
+		Assert.Equal(RoundSystem.RoundState.PlayRound, RoundSystem.instance.roundState);
 	}
 
 	[Fact]
