@@ -212,15 +212,24 @@ public static partial class Game
 }
 
 // The other players' clients, whose scripts run on their own machines: each spawns its player once
-// it has joined, and takes its team's part when a round starts, as their RoundSystem does.
+// it has joined, takes its team's part when a round starts, as their RoundSystem does, and the
+// damage sent to its prop, as their PropController does.
 public class OtherClients : MonoBehaviour
 {
 	List<ControllerSystem> copies = new List<ControllerSystem>();
+	// Each prop's health this round.
+	Dictionary<PhotonView, float> health = new Dictionary<PhotonView, float>();
 
 	void Start()
 	{
 		DispatcherSystem.AddEventListener("StartRound", OnStartRound);
 		DispatcherSystem.AddEventListener("StopRound", OnStopRound);
+		PhotonServer.received = OnReceived;
+	}
+
+	void OnDestroy()
+	{
+		PhotonServer.received = null;
 	}
 
 	void OnPhotonPlayerConnected(PhotonPlayer player)
@@ -237,14 +246,36 @@ public class OtherClients : MonoBehaviour
 			bool hunter = Equals(owner.customProperties["team"], RoundSystem.Team.Hunter);
 			PhotonServer.RpcFrom(owner, c.photonView, hunter ? "SetActiveHunterPhoton" : "SetActivePropPhoton", true, hunter ? RoundSystem.instance.spawnHunter.position : RoundSystem.instance.spawnProp.position);
 			if (!hunter)
+			{
 				PhotonServer.RpcFrom(owner, c.photonView, "PhotonSetProp", PropSelectArraySystem.instance.GetRandomName());
+				health[c.photonView] = c.propController.maxHealth;
+			}
 		}
 	}
 
 	void OnStopRound()
 	{
+		health.Clear();
 		copies.RemoveAll(c => c == null);
 		foreach (ControllerSystem c in copies)
 			PhotonServer.RpcFrom(c.photonView.owner, c.photonView, "DeactiveAllPhoton");
+	}
+
+	// At no health: the kill credit to the killer, team None and one more death, the copy off, and the master checks the teams.
+	void OnReceived(PhotonPlayer owner, PhotonView view, string method, object[] args)
+	{
+		float left;
+		if (method != "PhotonDamage" || !health.TryGetValue(view, out left) || left <= 0)
+			return;
+		health[view] = left -= (float)args[0];
+		if (left > 0)
+			return;
+		if (PhotonPlayer.Find((int)args[1]) == PhotonNetwork.player)
+			PhotonServer.RpcFrom(owner, RoundOthers.instance.photonView, "PhotonUpdateKills");
+		object deaths = owner.customProperties["deaths"];
+		owner.SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "team", RoundSystem.Team.None }, { "deaths", (deaths == null ? 0 : (int)deaths) + 1 } });
+		PhotonServer.RpcFrom(owner, view, "DeactiveAllPhoton");
+		if (PhotonNetwork.isMasterClient)
+			PhotonServer.RpcFrom(owner, RoundSystem.instance.photonView, "CheckTeams");
 	}
 }

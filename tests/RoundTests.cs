@@ -133,11 +133,17 @@ public class RoundTests : GameTest
 		hunter.position = new Vector3(2, 0, -10);
 		s.Do("key Fire");
 		Assert.DoesNotContain("PhotonDamage->Bob", PhotonServer.rpcLog);
-		// Bob's client reports his death: no prop is left.
-		owner.SetCustomProperties(new Hashtable { { "team", Team.None } });
-		PhotonServer.RpcFrom(owner, RoundSystem.instance.photonView, "CheckTeams");
+		// Bob's client takes the shots until his prop has no health: the kill is this hunter's, no prop is left.
+		hunter.position = new Vector3(0, 1, -10);
+		shape.position = new Vector3(0, 1, 10);
+		int shots = 1;
+		for (; shots < 20 && RoundSystem.instance.roundState == RoundSystem.RoundState.PlayRound; shots++)
+			s.Do("key Fire");
+		Assert.InRange(shots, 100 / range.y, 100 / range.x);
 		Assert.Equal(new[] { "Hunters win!" }, Lines());
-		Assert.False(hunter.gameObject.activeSelf);
+		Assert.Equal(1, CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Kills"));
+		Assert.Equal(1, owner.customProperties["deaths"]);
+		Assert.False(bob.prop.activeSelf || hunter.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -39,6 +39,7 @@ public static class PhotonNetwork
 			PhotonServer.rpcLog.Clear();
 			PhotonServer.rpcArgs.Clear();
 			PhotonServer.latency = 0;
+			PhotonServer.received = null;
 		};
 	}
 

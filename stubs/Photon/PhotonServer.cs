@@ -10,6 +10,8 @@ public static class PhotonServer
 	public static List<object[]> rpcArgs = new List<object[]>();
 	// The loopback's latency in milliseconds, as PhotonNetwork.GetPing() reports it.
 	public static int latency;
+	// Each RPC sent to another client's player, for the host that plays that client.
+	public static System.Action<PhotonPlayer, PhotonView, string, object[]> received;
 
 	public static RoomInfo AddRoom(string name, string level, int maxPlayers, Hashtable props, int players)
 	{

@@ -52,6 +52,8 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		PhotonServer.rpcArgs.Add(parameters);
 		if (targetPlayer != null && targetPlayer == PhotonNetwork.player)
 			Execute(methodName, parameters);
+		else if (targetPlayer != null && PhotonServer.received != null)
+			PhotonServer.received(targetPlayer, this, methodName, parameters);
 	}
 
 	internal void Execute(string methodName, object[] parameters)
