@@ -178,6 +178,8 @@ public static partial class Game
 		GameObject spectate = Hide(Make("SpectateCamera", player));
 
 		hunter.AddComponent<Collider>();
+		// The first-person controller keeps the hunter on the ground under gravity; remote copies make its body kinematic.
+		hunter.AddComponent<OnAwakePhysicsSettings>();
 		HunterController hc = hunter.AddComponent<HunterController>();
 		hc.m_FPController = hunter.AddComponent<vp_FPController>();
 		hc.model = hunter.AddComponent<Renderer>();
@@ -204,9 +206,6 @@ public static partial class Game
 		cs.propController = player.AddComponent<PropController>();
 		cs.spectateCamera = spectate;
 		cs.spectateCameraController = sc;
-		// The root stays put: its body only carries the hunter's collider into triggers.
-		player.AddComponent<Rigidbody>().useGravity = false;
-		player.AddComponent<OnAwakePhysicsSettings>();
 		return player;
 	}
 }

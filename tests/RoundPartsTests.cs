@@ -79,8 +79,12 @@ public class RoundPartsTests : GameTest
 		foreach (string line in new[] { "axis Vertical -1", "wait 2.8", "axis Vertical 0" })
 			input.Do(line);
 		Assert.InRange(hunter.position.z, -11, -10);
-		hunter.position = new Vector3(0, -50, 0);
-		Host.Step();
+		// On the ground, then off its edge, down to the dead zone.
+		input.Do("axis Horizontal 1");
+		Host.Run(4);
+		Assert.InRange(hunter.position.y, -20, 0);
+		Assert.Equal(Team.Hunter, PhotonNetwork.player.customProperties["team"]);
+		Host.Run(3);
 		Assert.Equal(Team.None, PhotonNetwork.player.customProperties["team"]);
 		Assert.Equal(1, PhotonNetwork.player.customProperties["deaths"]);
 		Assert.Equal(new[] { "Props win!" }, Lines());
