@@ -79,6 +79,18 @@ public static partial class Game
 		// The laugh button acts for the local prop (ControllerSystem.instance), so it sits on its controls.
 		propControls.AddComponent<PhotonView>();
 		propControls.AddComponent<PropLaughter>();
+		ScreenButton("Fire", hunterControls);
+		foreach (string key in new[] { "Jump", "Rotate", "StandartPosition", "PropLaughter" })
+			ScreenButton(key, propControls);
+		ScreenButton("Stats", hud);
+		// The phone's controls: the joystick in the lower-left quarter, read through the UI camera, and the look zone (the right half).
+		Camera uiCamera = Make("UICamera", ui).AddComponent<Camera>();
+		uiCamera.orthographicSize = 1;
+		qInputJoystick joystick = Make("Joystick", hud).AddComponent<qInputJoystick>();
+		joystick.NGUICamera = uiCamera;
+		joystick.Joy = Make("Joy", joystick.gameObject);
+		joystick.Stick = Make("Stick", joystick.gameObject);
+		Make("LookZone", hud).AddComponent<qInputRotation>();
 		GameObject spectateControls = Hide(Panel("SpectateControls", hud));
 
 		GameObject lines = Make("StatusLines", ui);
@@ -103,6 +115,7 @@ public static partial class Game
 		panel.round = Label("Round", board);
 		panel.hunterLabel = Label("Hunters", board, "Hunters").transform;
 		panel.propsLabel = Label("Props", board, "Props").transform;
+		ScreenButton("CloseStats", board);
 
 		GameObject kick = Hide(Panel("Kick", ui));
 		UILabel kickRow = Label("KickRow", kick);
@@ -136,6 +149,23 @@ public static partial class Game
 		ui.AddComponent<SpeedHackInGame>();
 		Button("ExitButton", hud, "Exit", pause, "OnExit");
 		return ui;
+	}
+
+	// Where each on-screen button stands on the UI (origin at the centre), by the game key it holds; the layout screen shows them there too.
+	static readonly Dictionary<string, Vector3> buttonPlaces = new Dictionary<string, Vector3>
+	{
+		{ "Fire", new Vector3(540, -200, 0) }, { "Jump", new Vector3(540, -280, 0) }, { "Rotate", new Vector3(420, -280, 0) },
+		{ "StandartPosition", new Vector3(300, -280, 0) }, { "PropLaughter", new Vector3(540, -140, 0) },
+		{ "Stats", new Vector3(560, 300, 0) }, { "CloseStats", new Vector3(440, 300, 0) }
+	};
+
+	// A sprite that holds its game key while a finger or the mouse presses it.
+	static void ScreenButton(string key, GameObject parent)
+	{
+		GameObject g = Make(key + "Button", parent);
+		g.transform.localPosition = buttonPlaces[key];
+		g.AddComponent<UISprite>();
+		g.AddComponent<qInputButton>().nameButton = key;
 	}
 
 	// The round's networked scene object, with the prop shapes a prop can take.
@@ -186,6 +216,11 @@ public static partial class Game
 		hc.skins = new Material[13];
 		for (int i = 0; i < hc.skins.Length; i++) hc.skins[i] = new Material("Skin" + i);
 		hc.hunterCamera = hunterCam.AddComponent<Camera>();
+		// The hands the hunter sees, in the skin chosen in the shop.
+		SetHandSkin hands = Make("Hands", hunterCam).AddComponent<SetHandSkin>();
+		hands.model = hands.gameObject.AddComponent<Renderer>();
+		hands.skins = new Material[5];
+		for (int i = 0; i < hands.skins.Length; i++) hands.skins[i] = new Material("Hands" + i);
 		ShowPlayerName hunterName = hunterCam.AddComponent<ShowPlayerName>();
 		hunterName.player = ShowPlayerName.PlayerEnum.Hunter;
 		hunterName.cam = hc.hunterCamera;

@@ -1,4 +1,5 @@
 // The two menu scenes: the m-prefixed menu (build index 1) and MenuSystem's menu (build index 2).
+using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
@@ -117,6 +118,16 @@ public static partial class Game
 		scroll.mScript = controls.AddComponent<UICenterOnChild>();
 		scroll.prefsName = "ControlsSize";
 		region.selectRegionBackground = Make("RegionMarker", settings).transform;
+		// The button layout: a draggable copy of each on-screen button where it stands, and Default.
+		GameObject layout = Make("ButtonLayout", settings);
+		foreach (KeyValuePair<string, Vector3> place in buttonPlaces)
+		{
+			GameObject item = Make(place.Key + "Drag", layout);
+			item.transform.localPosition = place.Value;
+			item.AddComponent<UISprite>();
+			item.AddComponent<ChangeButtons>().nameButton = place.Key;
+		}
+		Button("Default", layout, "Default", null, null).onClick.Add(new EventDelegate(() => DispatcherSystem.Dispatch("ChangeButtonDefault")));
 
 		// Account: the script starts with the menu; its fields are the Account panel's widgets.
 		// The inputs' submit hooks are wired as the inspector wires them.

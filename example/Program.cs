@@ -7,6 +7,10 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Host.Reset();
+		// The player the game runs as: the desktop player, or PLATFORM=Android (touch controls, no keyboard).
+		string platform = Environment.GetEnvironmentVariable("PLATFORM");
+		if (!string.IsNullOrEmpty(platform))
+			Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform);
 		Game.Register();
 		if (args.Length > 0)
 			Application.LoadLevel(args[0]);
@@ -14,7 +18,7 @@ public static class Program
 			Application.LoadLevel(0);
 		Host.Run(args.Length > 0 ? 0.5f : 2);
 		if (!Console.IsInputRedirected)
-			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | alert BUTTON | key NAME | axis NAME VALUE | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
+			Console.WriteLine("Type: click NAME | call Type.Method [arg] | type NAME TEXT | alert BUTTON | key NAME | press NAME | touch ID X Y PHASE | drag NAME X Y | axis NAME VALUE | wait SECONDS | show | load SCENE | room NAME MAP | join NAME | quit");
 		Session session = new Session(Console.Out);
 		session.Show();
 		string line;

@@ -10,7 +10,7 @@ public class Session
 	class Item
 	{
 		public Component key;
-		public bool panel;
+		public bool panel, button;
 		public string path, name, text;
 	}
 
@@ -18,6 +18,8 @@ public class Session
 	List<Item> last;
 	string scene;
 	bool quit;
+	GameObject lastClick;
+	float lastClickTime;
 
 	public Session(TextWriter output)
 	{
@@ -64,6 +66,31 @@ public class Session
 				GameObject g = GameObject.Find(rest);
 				if (g == null) return "no active object '" + rest + "'";
 				g.SendMessage("OnClick");
+				// As the UI kit's camera: a click on the same object within 0.35 s of the last is also a double click.
+				if (g == lastClick && Time.realtimeSinceStartup < lastClickTime + 0.35f) g.SendMessage("OnDoubleClick");
+				lastClick = g;
+				lastClickTime = Time.realtimeSinceStartup;
+				break;
+			case "press":
+				GameObject button = GameObject.Find(rest);
+				if (button == null || button.GetComponent<qInputButton>() == null) return "no active on-screen button '" + rest + "'";
+				button.SendMessage("OnPress", true);
+				Host.Step();
+				button.SendMessage("OnPress", false);
+				break;
+			case "touch":
+				string[] touch = rest.Split(' ');
+				TouchPhase phase;
+				if (touch.Length != 4 || !Enum.TryParse(touch[3], out phase)) return "usage: touch ID X Y PHASE (Began, Moved or Ended)";
+				Input.SetTouch(int.Parse(touch[0]), new Vector2(float.Parse(touch[1], CultureInfo.InvariantCulture), float.Parse(touch[2], CultureInfo.InvariantCulture)), phase);
+				break;
+			case "drag":
+				string[] words = rest.Split(' ');
+				GameObject dragged = words.Length < 3 ? null : GameObject.Find(string.Join(" ", words, 0, words.Length - 2));
+				UIDragDropItem item = dragged == null ? null : dragged.GetComponent<UIDragDropItem>();
+				if (item == null) return "usage: drag NAME X Y (an active draggable item)";
+				dragged.transform.localPosition = new Vector3(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture), 0);
+				Host.Send(item, "OnDragDropEnd");
 				break;
 			case "call":
 				string error = Call(rest);
@@ -89,6 +116,15 @@ public class Session
 				AndroidNativeFunctions.PressButton((DialogInterface)Enum.Parse(typeof(DialogInterface), rest));
 				break;
 			case "key":
+				// A key the engine names is held through its input, which the key bindings read; any other name is a game key.
+				if (Enum.IsDefined(typeof(KeyCode), rest))
+				{
+					KeyCode code = (KeyCode)Enum.Parse(typeof(KeyCode), rest);
+					Input.SetKey(code, true);
+					Host.Step();
+					Input.SetKey(code, false);
+					break;
+				}
 				qInput.SetKey(rest);
 				Host.Step();
 				qInput.SetKeyUp(rest);
@@ -117,7 +153,7 @@ public class Session
 				PhotonServer.AddPlayer(rest);
 				break;
 			default:
-				return "unknown command '" + cmd + "' (click, call, type, slide, alert, key, axis, wait, show, load, room, join, quit)";
+				return "unknown command '" + cmd + "' (click, call, type, slide, alert, key, press, touch, drag, axis, wait, show, load, room, join, quit)";
 		}
 		for (int i = 0; i < 2 && !Done; i++) Host.Step();
 		return null;
@@ -188,6 +224,7 @@ public class Session
 	{
 		if (i.panel) return "panel " + i.name + (shown ? " shown" : " hidden");
 		if (i.path == "/you") return "you at " + i.text;
+		if (i.button) return "button " + i.name + (shown ? " " + i.text : " hidden");
 		return "label " + i.name + (shown ? ": " + i.text : " hidden");
 	}
 
@@ -230,6 +267,10 @@ public class Session
 			UILabel l = g.GetComponent<UILabel>();
 			if (l != null && l.enabled && !string.IsNullOrEmpty(l.text) && l.alpha > 0.01f)
 				list.Add(new Item { key = l, path = path, text = l.text.Trim().Replace("\r", "").Replace("\n", " / ") });
+			// On-screen buttons and the layout screen's items: their place on the UI and scale.
+			Component b = (Component)g.GetComponent<qInputButton>() ?? g.GetComponent<UIDragDropItem>();
+			if (b != null)
+				list.Add(new Item { key = b, button = true, path = path, text = string.Format(CultureInfo.InvariantCulture, "at ({0:0.0}, {1:0.0}) scale {2:0.0#}", t.localPosition.x, t.localPosition.y, t.localScale.x) });
 		}
 		foreach (Transform child in t) Walk(child, path, list);
 	}

@@ -1,11 +1,18 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
+using static RoundTests;
+using Team = RoundSystem.Team;
 
 public class InputTests : GameTest
 {
-	static void Touch(int id, float x, float y, TouchPhase phase, float dx = 0, float dy = 0)
+	// The example's typed lines: what the player's fingers, mouse and keys do.
+	static Session input => new Session(TextWriter.Null);
+
+	static void Do(params string[] lines)
 	{
-		Input.SetTouches(new Touch { fingerId = id, position = new Vector2(x, y), deltaPosition = new Vector2(dx, dy), phase = phase });
+		foreach (string line in lines) input.Do(line);
 	}
 
 	[Fact]
@@ -29,155 +36,80 @@ public class InputTests : GameTest
 		Assert.Equal(0f, qInput.GetAxis("Nope"));
 	}
 
+	// The round's on-screen buttons as a finger presses them.
 	[Fact]
-	public void SettingsMirrorKeyboard()
+	public void ScreenButtons()
 	{
-		qInputSettings.SetKey("Crouch", KeyCode.C);
-		Input.SetKey(KeyCode.C, true);
-		Input.SetKey(KeyCode.Space, true);
-		Input.SetAxis("Vertical", 0.7f);
-		Host.Step();
-		Host.Step();
-		Assert.True(qInput.GetKeyDown("Crouch") && qInput.GetKey("Jump"));
-		Assert.Equal(0.7f, qInput.GetAxis("Vertical"));
-		Input.SetKey(KeyCode.C, false);
-		Host.Step();
-		Assert.True(qInput.GetKeyUp("Crouch"));
-		Assert.False(qInput.GetKey("Crouch"));
-	}
-
-	[Fact]
-	public void AndroidIgnoresKeyboard()
-	{
-		Application.platform = RuntimePlatform.Android;
-		qInputSettings.SetKey("Crouch", KeyCode.C);
-		Input.SetKey(KeyCode.C, true);
-		Input.SetKey(KeyCode.Space, true);
+		InMap(Team.Prop, "Bob");
+		GameObject board = GameObject.Find("Statistics").GetComponent<StatisticsPlayersPanel>().root;
+		input.Do("press StatsButton");
+		Assert.True(board.activeSelf);
+		input.Do("press CloseStatsButton");
+		Assert.False(board.activeSelf);
+		input.Do("press JumpButton");
+		Assert.InRange(ControllerSystem.instance.propController.selectProp.transform.position.y, 2.9f, 3);
+		Assert.False(qInput.GetKey("Jump"));
+		// Held, it dims and keeps its key down; hidden while held, it lets the key go.
+		GameObject jump = GameObject.Find("JumpButton");
+		Host.Send(jump.GetComponent<qInputButton>(), "OnPress", true);
+		Host.Run(0.2f);
+		Assert.True(qInput.GetKey("Jump"));
+		Assert.Equal(0.5f, jump.GetComponent<UISprite>().alpha, 3);
+		RoundSystem.instance.PropWin();
 		Host.Run(0.1f);
-		Assert.False(qInput.GetKey("Crouch") || qInput.GetKey("Jump"));
+		Assert.False(qInput.GetKey("Jump"));
 	}
 
+	// The Android player has no keyboard: a finger put down in the lower-left quarter is the joystick.
 	[Fact]
-	public void ButtonHoldsKey()
-	{
-		GameObject go = new GameObject("Attack");
-		UISprite sprite = go.AddComponent<UISprite>();
-		qInputButton b = go.AddComponent<qInputButton>();
-		b.nameButton = "Attack";
-		b.isTweenScale = true;
-		Host.Step();
-		Host.Send(b, "OnPress", true);
-		Host.Step();
-		Assert.True(qInput.GetKeyDown("Attack"));
-		Host.Run(0.2f);
-		Assert.True(qInput.GetKey("Attack"));
-		Assert.Equal(0.5f, sprite.alpha, 3);
-		Assert.Equal(new Vector3(0.9f, 0.9f, 0.9f), go.transform.localScale);
-		Host.Send(b, "OnPress", false);
-		Host.Step();
-		Assert.True(qInput.GetKeyUp("Attack"));
-		Host.Run(0.2f);
-		Assert.Equal(1f, sprite.alpha, 3);
-		Assert.Equal(Vector3.one, go.transform.localScale);
-		Host.Send(b, "OnPress", true);
-		Host.Step();
-		go.SetActive(false);
-		Host.Step();
-		Assert.True(qInput.GetKeyUp("Attack"));
-	}
-
-	[Fact]
-	public void ButtonLoadsSavedLayout()
-	{
-		PlayerPrefsPlus.SetVector3("JumpPosition", new Vector3(5, 6, 0));
-		GameObject go = new GameObject("Jump");
-		go.SetActive(false);
-		go.AddComponent<qInputButton>().nameButton = "Jump";
-		go.SetActive(true);
-		Host.Run(0.12f);
-		Assert.Equal(new Vector3(5, 6, 0), go.transform.localPosition);
-		PlayerPrefsPlus.SetVector3("JumpScale", new Vector3(2, 2, 1));
-		DispatcherSystem.Dispatch("UpdateOptions");
-		Host.Run(0.12f);
-		Assert.Equal(new Vector3(2, 2, 1), go.transform.localScale);
-	}
-
-	qInputJoystick Joystick()
-	{
-		Camera cam = new GameObject("UICamera").AddComponent<Camera>();
-		cam.orthographicSize = 1;
-		qInputJoystick j = new GameObject("Joystick").AddComponent<qInputJoystick>();
-		j.NGUICamera = cam;
-		j.Joy = new GameObject("Joy");
-		j.Stick = new GameObject("Stick");
-		return j;
-	}
-
-	[Fact]
-	public void JoystickTouchDrag()
+	public void PhoneJoystickMovesProp()
 	{
 		Application.platform = RuntimePlatform.Android;
-		qInputJoystick j = Joystick();
-		Touch(0, 900, 100, TouchPhase.Began);
-		Host.Step();
-		Assert.False(j.Joy.activeSelf);
-		Touch(1, 200, 100, TouchPhase.Began);
-		Host.Step();
-		Assert.True(j.Joy.activeSelf);
-		// 54 px is 0.15 world units with this camera: half of MaxDistance 0.3.
-		Touch(1, 254, 100, TouchPhase.Moved);
-		Host.Step();
-		Assert.Equal(0.5f, qInput.GetAxis("Horizontal"), 3);
-		Assert.Equal(0f, qInput.GetAxis("Vertical"), 3);
-		Touch(1, 200, 500, TouchPhase.Moved);
-		Host.Step();
-		Assert.Equal(1f, qInput.GetAxis("Vertical"), 3);
-		Touch(1, 200, 500, TouchPhase.Ended);
-		Host.Step();
-		Assert.Equal(0f, qInput.GetAxis("Vertical"));
-		Assert.False(j.Joy.activeSelf);
+		InMap(Team.Prop, "Bob");
+		Transform shape = ControllerSystem.instance.propController.selectProp.transform;
+		Do("axis Horizontal 1", "key Space", "touch 1 200 500 Began", "touch 1 300 500 Moved", "wait 1", "touch 1 300 500 Ended");
+		Assert.Equal("(0.0, 1.0, 10.0)", shape.position.ToString());
+		// 54 px is half the stick's reach: half speed while the finger is held, none once lifted.
+		Do("touch 2 200 100 Began", "touch 2 254 100 Moved", "wait 1", "touch 2 254 100 Ended");
+		Assert.InRange(shape.position.x, 2.55f, 2.65f);
+		Host.Run(1);
+		Assert.InRange(shape.position.x, 2.55f, 2.65f);
 	}
 
+	// A finger dragged on the right half turns the hunter by each frame's move; the Fire button shoots.
 	[Fact]
-	public void JoystickMouseOnlyInEditor()
-	{
-		qInputJoystick player = Joystick();
-		player.SimulateTouch = true;
-		Host.Step();
-		Assert.False(player.SimulateTouch);
-		Application.platform = RuntimePlatform.WindowsEditor;
-		qInputJoystick j = Joystick();
-		j.SimulateTouch = true;
-		Input.SetMouse(new Vector3(200, 100, 0), true);
-		Host.Step();
-		Input.SetMouse(new Vector3(254, 100, 0), true);
-		Host.Step();
-		Assert.Equal(0.5f, j.JoystickValue.x, 3);
-		Input.SetMouse(new Vector3(254, 100, 0), false);
-		Host.Step();
-		Assert.Equal(Vector2.zero, j.JoystickValue);
-	}
-
-	[Fact]
-	public void LookDrag()
+	public void PhoneLookTurnsHunter()
 	{
 		Application.platform = RuntimePlatform.Android;
-		qInputRotation r = new GameObject("Look").AddComponent<qInputRotation>();
-		r.zoneSettings.height = 50;
-		// Zone y counts from the top: this upper-right zone excludes a touch low on screen.
-		Touch(0, 1000, 100, TouchPhase.Began);
-		Host.Step();
-		Touch(0, 1010, 100, TouchPhase.Moved, 10, 0);
-		Host.Step();
-		Assert.Equal(0f, qInput.GetAxis("Mouse X"));
-		Touch(1, 1000, 600, TouchPhase.Began);
-		Host.Step();
-		Touch(1, 1010, 595, TouchPhase.Moved, 10, -5);
-		Host.Step();
-		Assert.Equal(0.32f, qInput.GetAxis("Mouse X"), 3);
-		Assert.Equal(-0.16f, qInput.GetAxis("Mouse Y"), 3);
-		Touch(1, 1010, 595, TouchPhase.Ended);
-		Host.Step();
-		Assert.Equal(0f, qInput.GetAxis("Mouse X"));
+		InMap(Team.Hunter, "Bob");
+		Transform hunter = ControllerSystem.instance.hunter.transform;
+		Host.Run(15);
+		Do("touch 1 200 600 Began", "touch 1 300 600 Moved", "touch 1 300 600 Ended", "press FireButton");
+		Assert.True(hunter.rotation == Quaternion.identity);
+		Assert.Contains("PhotonDamage->Bob", PhotonServer.rpcLog);
+		// 100 px in a frame: 100 * 0.02 s * 1.6 (the screen's density) = 3.2, times 9 at sensitivity 3.
+		Do("touch 2 1000 600 Began", "touch 2 1100 600 Moved", "wait 1");
+		Assert.True(hunter.rotation == Quaternion.AngleAxis(28.8f, Vector3.up));
+	}
+
+	// mMenu's layout screen: a drag and two double-clicks place and grow the Jump button in the round; Default puts it back.
+	[Fact]
+	public void ButtonLayout()
+	{
+		Game.Register();
+		Application.LoadLevel("mMenu");
+		Host.Run(0.5f);
+		StringWriter output = new StringWriter();
+		Session s = new Session(output);
+		foreach (string line in new[] { "click SettingsButton", "wait 1", "drag JumpDrag 400 80", "click JumpDrag", "click JumpDrag", "click JumpDrag" })
+			s.Do(line);
+		Assert.EndsWith("button JumpDrag at (400.0, 80.0) scale 1.2" + Environment.NewLine, output.ToString());
+		InMap(Team.Prop, "Bob");
+		Host.Run(0.2f);
+		Transform jump = GameObject.Find("JumpButton").transform;
+		Assert.Equal("(400.0, 80.0, 0.0) (1.2, 1.2, 1.2)", jump.localPosition + " " + jump.localScale);
+		Do("click ExitButton", "click SettingsButton", "wait 1", "click Default");
+		jump = GameObject.Find("JumpDrag").transform;
+		Assert.Equal("(540.0, -280.0, 0.0) (1.0, 1.0, 1.0)", jump.localPosition + " " + jump.localScale);
 	}
 }

@@ -23,20 +23,20 @@ public class RoundPartsTests : GameTest
 		foreach (string line in new[] { "axis Horizontal 1", "wait 1", "axis Horizontal 0" })
 			input.Do(line);
 		Assert.InRange(shape.position.x, 4.8f, 5.2f);
-		// Up from the ground only: the jump, the fall back, then another jump.
-		input.Do("key Jump");
-		input.Do("key Jump");
+		// Up from the ground only: the jump, the fall back, then another jump (the keyboard's keys).
+		input.Do("key Space");
+		input.Do("key Space");
 		Assert.InRange(shape.position.y, 2.9f, 3);
 		Assert.False(pc.controllerSettings.grounded);
 		Host.Run(0.7f);
 		Assert.Equal(1, shape.position.y, 3);
 		Assert.True(pc.controllerSettings.grounded);
-		input.Do("key Jump");
+		input.Do("key Space");
 		Assert.InRange(shape.position.y, 2.9f, 3);
-		input.Do("key Rotate");
+		input.Do("key R");
 		Assert.True(shape.rotation == Quaternion.AngleAxis(45, Vector3.up));
 		pc.selectProp.defaultRotation = new Vector3(0, 90, 0);
-		input.Do("key StandartPosition");
+		input.Do("key F");
 		Assert.True(shape.rotation == Quaternion.AngleAxis(90, Vector3.up));
 		RoundSystem.instance.PropWin();
 		Host.Step();
@@ -100,11 +100,11 @@ public class RoundPartsTests : GameTest
 		input.Do("axis Mouse X 1");
 		Host.Run(14);
 		Assert.True(hc.transform.rotation == Quaternion.identity);
-		foreach (string line in new[] { "axis Mouse X 0", "wait 1", "key Fire" })
+		foreach (string line in new[] { "axis Mouse X 0", "wait 1", "key Mouse0" })
 			input.Do(line);
 		Assert.DoesNotContain("PhotonDamage->Bob", PhotonServer.rpcLog);
 		// Sensitivity 3 by default, times three: ten frames turn it right onto the prop.
-		foreach (string line in new[] { "axis Mouse X 1", "wait 0.2", "axis Mouse X 0", "key Fire" })
+		foreach (string line in new[] { "axis Mouse X 1", "wait 0.2", "axis Mouse X 0", "key Mouse0" })
 			input.Do(line);
 		Assert.Contains("PhotonDamage->Bob", PhotonServer.rpcLog);
 		// Pitch turns the camera, up to straight up; a new saved sensitivity counts at once.

@@ -60,10 +60,13 @@ public class RoundTests : GameTest
 	[Fact]
 	public void HuntersWaitForAttack()
 	{
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("SelectSkin", 6);
 		InMap(Team.Hunter, "Bob");
 		NGUIRoundSystem ui = NGUIRoundSystem.instance;
 		GameObject hunter = ControllerSystem.instance.hunter;
 		Assert.Equal("Hunter", ui.teamLabel.text);
+		// The hands wear the skin chosen in the shop (skin 6 has the hands of skin 2).
+		Assert.Equal("Hands2", GameObject.Find("Hands").GetComponent<Renderer>().material.name);
 		Assert.True(ui.waitSprite.activeSelf);
 		Assert.True(ui.hunterController.activeSelf);
 		Assert.Equal("(0.0, 1.0, -10.0)", hunter.transform.position.ToString());

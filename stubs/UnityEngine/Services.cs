@@ -49,12 +49,12 @@ namespace UnityEngine
 		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
 		static HashSet<string> buttons = new HashSet<string>(), lastButtons = new HashSet<string>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
-		static Touch[] touches = new Touch[0];
+		static List<Touch> touches = new List<Touch>();
 		static bool mouse, lastMouse;
 		static Vector3 mousePos;
 
 		public static Vector3 mousePosition { get { return mousePos; } }
-		public static int touchCount { get { return touches.Length; } }
+		public static int touchCount { get { return touches.Count; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 
 		static bool Held(KeyCode k, bool last)
@@ -92,8 +92,19 @@ namespace UnityEngine
 
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
-		// Touches stay as set until the next call (SetTouches() clears them).
-		public static void SetTouches(params Touch[] list) { touches = list ?? new Touch[0]; }
+		// A finger's phase for the next frame (Began, Moved or Ended), with its move from its last place;
+		// after that frame a held finger is Stationary and an ended one is gone.
+		public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)
+		{
+			int i = touches.FindIndex(t => t.fingerId == fingerId);
+			Touch touch = new Touch { fingerId = fingerId, position = position, phase = phase };
+			if (i < 0) touches.Add(touch);
+			else
+			{
+				touch.deltaPosition = position - touches[i].position;
+				touches[i] = touch;
+			}
+		}
 
 		public static void SetMouse(Vector3 position, bool button0)
 		{
@@ -106,6 +117,9 @@ namespace UnityEngine
 			lastKeys = new HashSet<KeyCode>(keys);
 			lastButtons = new HashSet<string>(buttons);
 			lastMouse = mouse;
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++)
+				touches[i] = new Touch { fingerId = touches[i].fingerId, position = touches[i].position, phase = TouchPhase.Stationary };
 		}
 
 		internal static void Clear()
@@ -113,7 +127,7 @@ namespace UnityEngine
 			keys.Clear();
 			buttons.Clear();
 			axes.Clear();
-			touches = new Touch[0];
+			touches.Clear();
 			mouse = false;
 			mousePos = Vector3.zero;
 			EndFrame();
