@@ -141,6 +141,15 @@ public class MenuTests : GameTest
 		Assert.Equal("Download the map. Please wait...", Ui.Text("MenuLabel"));
 		Host.Run(0.5f);
 		Created("My room", 8, "Bob");
+		// Ann stays on; the server list shows the room with its map, and a click joins it again.
+		PhotonServer.AddPlayer("Ann");
+		PhotonNetwork.LeaveRoom();
+		ms = Menu(true);
+		Ui.Click("ServerListButton");
+		Host.Send(ms.serverManager.serverList[0].GetComponent<ServerInfo>(), "OnClick");
+		Host.Run(0.5f);
+		Assert.Equal("My room", PhotonNetwork.room.name);
+		Assert.Equal("Forest", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -157,6 +166,13 @@ public class MenuTests : GameTest
 		PhotonServer.AddPlayer("Ann");
 		Host.Run(0.2f);
 		Assert.Equal(RoundSystem.RoundState.PlayRound, RoundSystem.instance.roundState);
+		// The room list shows its map, so its row joins it again.
+		PhotonNetwork.LeaveRoom();
+		Ui.Load<mSelectList>("mMenu");
+		Ui.Click("RefreshButton");
+		Ui.Click("RoomButton(Clone)");
+		Host.Run(0.5f);
+		Assert.Equal("My room", PhotonNetwork.room.name);
 	}
 
 	[Fact]

@@ -259,8 +259,15 @@ public static class PhotonNetwork
 		{
 			foreach (Room r in rooms)
 			{
-				if (r.visible && r != current)
-					list.Add(new RoomInfo(r.roomName, new Hashtable().Merge(r.props)) { max = r.max, count = r.players.Count });
+				if (!r.visible || r == current)
+					continue;
+				Hashtable listed = new Hashtable();
+				foreach (string key in r.lobby ?? new string[0])
+				{
+					if (r.props.ContainsKey(key))
+						listed[key] = r.props[key];
+				}
+				list.Add(new RoomInfo(r.roomName, listed) { max = r.max, count = r.players.Count });
 			}
 		}
 		return list.ToArray();
@@ -273,7 +280,7 @@ public static class PhotonNetwork
 			Queue("OnPhotonCreateRoomFailed");
 			return false;
 		}
-		current = new Room(roomName, customRoomProperties, maxPlayers, isVisible, isOpen);
+		current = new Room(roomName, customRoomProperties, maxPlayers, isVisible, isOpen) { lobby = propsToListInLobby };
 		rooms.Add(current);
 		Join(local, current);
 		Queue("OnCreatedRoom");

@@ -103,6 +103,8 @@ public class Room : RoomInfo
 	internal string level;
 	internal bool visible;
 	internal bool open;
+	// The property names the lobby's room list shows (the rest stay inside the room).
+	internal string[] lobby;
 
 	internal Room(string roomName, Hashtable properties, int maxPlayers, bool isVisible, bool isOpen)
 		: base(roomName, new Hashtable().Merge(properties))

@@ -17,6 +17,8 @@ public static class PhotonServer
 	{
 		Room room = new Room(name, props, maxPlayers, true, true);
 		room.level = level;
+		// Listed in the lobby as the game's own rooms list them.
+		room.lobby = new List<object>(room.props.Keys).ConvertAll(key => (string)key).ToArray();
 		for (int i = 0; i < players; i++)
 		{
 			PhotonPlayer p = PhotonNetwork.NewPlayer("", false);
