@@ -15,9 +15,10 @@ public class ControllersList : Photon.MonoBehaviour
 		CheckList ();
 	}
 
+	// Every client starts every player's controller, so each adds its own copies here.
 	public void AddController (int id)
 	{
-		photonView.RPC ("PhotonAddController", PhotonTargets.All, id);
+		PhotonAddController (id);
 	}
 
 	[RPC]

@@ -187,6 +187,9 @@ public class RoundTests : GameTest
 		Assert.Equal("Bench", c.propController.selectProp.name);
 		Assert.Equal("(0.0, 90.0, 0.0)", c.propController.selectProp.defaultRotation.ToString());
 		Assert.Equal("(3.0, 1.0, 4.0)", c.propController.selectProp.transform.position.ToString());
+		// Each client lists every player's controller once by itself, sending the others none.
+		Assert.Equal(new[] { "Bob", "Cid", ControllerSystem.instance.name }, ControllersList.instance.controllers.Select(x => x.name).OrderBy(n => n));
+		Assert.DoesNotContain("PhotonAddController->All", PhotonServer.rpcLog);
 		PhotonServer.RpcFrom(cid, c.photonView, "OnStartSetSettings", "1", "{" + pose + "\"skin\":2}");
 		Host.Run(1);
 		Assert.Equal(ControllerSystem.ActiveControllerEnum.Hunter, c.activeController);
