@@ -49,7 +49,7 @@ public class qSoundManager : MonoBehaviour
 		// All static methods go through this field, so calling them before this Awake runs fails
 		// on a null instance.
 		instance=this;
-		if (DontDestroySoundObjects) DontDestroyOnLoad(gameObject);
+		if (DontDestroyThis) DontDestroyOnLoad(gameObject);
 		
 		root=gameObject;
 	}
@@ -94,7 +94,9 @@ public class qSoundManager : MonoBehaviour
 	{
 		for (int i=0; i<soundObjectEnable.Count; ++i)
 		{
-			if (soundObjectEnable[i].name==soundName)
+			// A sound object destroyed with the parent it played under is dropped here.
+			if (soundObjectEnable[i].go==null) { soundObjectEnable.RemoveAt(i--); }
+			else if (soundObjectEnable[i].name==soundName)
 			{
 				SoundObjectClass result=soundObjectEnable[i];
 				if (isRemove) { soundObjectEnable.RemoveAt(i); }

@@ -47,6 +47,38 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
+	public void KeptManagerPlaysAfterLoad()
+	{
+		GameObject prefab = Host.CreatePrefab("Kept");
+		qSoundManager kept = prefab.AddComponent<qSoundManager>();
+		kept.DontDestroyThis = true;
+		kept.soundObject = manager.soundObject;
+		kept.soundList = manager.soundList;
+		kept = ((GameObject)Object.Instantiate(prefab)).GetComponent<qSoundManager>();
+		Host.RegisterScene("Next", 5, () => { });
+		Application.LoadLevel("Next");
+		Host.Step();
+		qSoundManager.Play("shot");
+		AudioSource s = Source();
+		Host.Run(1.1f);
+		Assert.False(s.gameObject.activeSelf);
+		Assert.Equal(kept.transform, s.transform.parent);
+	}
+
+	[Fact]
+	public void StopPassesCopyGoneWithParent()
+	{
+		GameObject holder = new GameObject("Holder");
+		qSoundManager.Play("shot", 0, 1, Vector3.zero, holder.transform);
+		Object.Destroy(holder);
+		Host.Step();
+		qSoundManager.Play("shot");
+		AudioSource s = Source();
+		qSoundManager.Stop("shot");
+		Assert.False(s.isPlaying);
+	}
+
+	[Fact]
 	public void PauseKeepsPlace()
 	{
 		qSoundManager.Play("shot");
