@@ -10,7 +10,7 @@ public class BadWordSystem : MonoBehaviour {
 
 	private static void GetList() {
 		TextAsset t = (TextAsset)Resources.Load("badwords", typeof(TextAsset));
-		list = t.text.Split("\n"[0]).ToList<string>();
+		list = t.text.Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries).ToList<string>();
 	}
 
 	public static bool Contains(string text) {

@@ -54,7 +54,7 @@ public class GDPR : MonoBehaviour
     {
         string countries = this.countries.text;
         // Each line holds an inclusive "low-high" pair of packed addresses.
-        string[] countriesList = countries.Split('\n');
+        string[] countriesList = countries.Split(new char[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < countriesList.Length; i++)
         {
             string[] ranges = countriesList[i].Split('-');
