@@ -10,9 +10,9 @@ public class URLStorage : MonoBehaviour {
 	public static string jsonMaps = "https://files.example/PropHunt/JsonMaps.json";
 	public static string jsonMapsTest = "https://files.example/PropHunt/JsonMapsTest.json";
 	public static string version = "https://drive.example/host/Version.txt";
-	public static string loginRegister = "http://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/LoginRegister.php";
-	public static string securityDBsettings = "http://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/SecurityDBsettings.php";
-	public static string setGetVariable = "http://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/SetGetVariable.php";
+	public static string loginRegister = "https://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/LoginRegister.php";
+	public static string securityDBsettings = "https://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/SecurityDBsettings.php";
+	public static string setGetVariable = "https://accounts.example/Prop%20Hunt%20Portable/Accounts%20System/SetGetVariable.php";
 	/// <summary>
 	/// Opens the store page on Android through the market scheme rather than a web address.
 	/// </summary>
