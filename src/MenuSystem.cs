@@ -467,7 +467,7 @@ public class MenuSystem : MonoBehaviour
 		
 		// Назначаем максимальное количество игроков.
 		
-		PhotonNetwork.CreateRoom(roomName, true, true, int.Parse(createServer.maxPlayers.centeredObject.name), roomProperties, new string[] { "mapName", "mapUrl", "mapVersion" });
+		PhotonNetwork.CreateRoom(roomName, true, true, int.Parse(createServer.maxPlayers.centeredObject.name), roomProperties, RoomCustomPropertiesStatic.lobbyProperties);
 	}
 	
 	// Входи на сервер.

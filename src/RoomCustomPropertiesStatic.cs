@@ -68,6 +68,11 @@ static class RoomCustomPropertiesStatic
 	}
 	
 	/// <summary>
+	/// The map properties of CreateRoomHashtable, which the lobby's room list shows.
+	/// </summary>
+	public static readonly string[] lobbyProperties = new string[] { "mapName", "mapUrl", "mapVersion" };
+	
+	/// <summary>
 	/// Only builds the table; the RoomInfo argument is unused. The caller supplies it when it
 	/// creates the room.
 	/// </summary>

@@ -25,7 +25,7 @@ public class mPhotonSettings : MonoBehaviour {
 	public void OnCreateRoom (string name, int maxPlayers, ExitGames.Client.Photon.Hashtable properties) {
 		PhotonNetwork.playerName = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString("Nick");
 		
-		PhotonNetwork.CreateRoom(name, true, true, maxPlayers, properties, new string[] { "mapName", "mapUrl", "mapVersion" });
+		PhotonNetwork.CreateRoom(name, true, true, maxPlayers, properties, RoomCustomPropertiesStatic.lobbyProperties);
 	}
 	
 	// The creator loads the room's map; clients who join follow it.
