@@ -171,17 +171,17 @@ public class ControllerSystem : Photon.MonoBehaviour {
 			JSONObject json = new JSONObject();
 			// Values are stored as doubles because the JSON number type is double. The rotation
 			// goes as raw quaternion parts, x, y, z and w.
-			json.Add("posX", (double)pos.x);
-			json.Add("posY", (double)pos.y);
-			json.Add("posZ", (double)pos.z);
-			json.Add("rotX", (double)rot.x);
-			json.Add("rotY", (double)rot.y);
-			json.Add("rotZ", (double)rot.z);
-			json.Add("rotW", (double)rot.w);
+			json.Add("posX", pos.x);
+			json.Add("posY", pos.y);
+			json.Add("posZ", pos.z);
+			json.Add("rotX", rot.x);
+			json.Add("rotY", rot.y);
+			json.Add("rotZ", rot.z);
+			json.Add("rotW", rot.w);
 			json.Add("name", propController.selectProp.name);
-			json.Add("defRotX", (double)defRot.x);
-			json.Add("defRotY", (double)defRot.y);
-			json.Add("defRotZ", (double)defRot.z);
+			json.Add("defRotX", defRot.x);
+			json.Add("defRotY", defRot.y);
+			json.Add("defRotZ", defRot.z);
 			// The first argument, "0", marks prop state; OnStartSetSettings branches on it.
 			photonView.RPC("OnStartSetSettings", player, "0", json.ToString());
 		}
@@ -191,15 +191,15 @@ public class ControllerSystem : Photon.MonoBehaviour {
 			Quaternion rot = hunter.transform.rotation;
 
 			JSONObject json = new JSONObject();
-			json.Add("posX", (double)pos.x);
-			json.Add("posY", (double)pos.y);
-			json.Add("posZ", (double)pos.z);
-			json.Add("rotX", (double)rot.x);
-			json.Add("rotY", (double)rot.y);
-			json.Add("rotZ", (double)rot.z);
-			json.Add("rotW", (double)rot.w);
+			json.Add("posX", pos.x);
+			json.Add("posY", pos.y);
+			json.Add("posZ", pos.z);
+			json.Add("rotX", rot.x);
+			json.Add("rotY", rot.y);
+			json.Add("rotZ", rot.z);
+			json.Add("rotW", rot.w);
 			// The skin index comes from local protected preferences, with 0 if none is saved.
-			json.Add("skin", (double)ObscuredPrefs.GetInt("SelectSkin", 0));
+			json.Add("skin", ObscuredPrefs.GetInt("SelectSkin", 0));
 			// "1" marks hunter state. In any other mode nothing is sent.
 			photonView.RPC("OnStartSetSettings", player, "1", json.ToString());
 		}

@@ -255,9 +255,9 @@ public class MenuSystem : MonoBehaviour
 				{
 					Boomlagoon.JSON.JSONObject newObject = new Boomlagoon.JSON.JSONObject();
 					
-					newObject.Add("mapName", (Boomlagoon.JSON.JSONValue)json[i].Array[d].Str);
-					newObject.Add("mapUrl", (Boomlagoon.JSON.JSONValue)json[i].Array[d + 1].Str);
-					newObject.Add("mapVersion", (Boomlagoon.JSON.JSONValue)(int)json[i].Array[d + 2].Number);
+					newObject.Add("mapName", json[i].Array[d].Str);
+					newObject.Add("mapUrl", json[i].Array[d + 1].Str);
+					newObject.Add("mapVersion", (int)json[i].Array[d + 2].Number);
 					
 					createServerSelectMap.jsonCacheMapInfo.Add(newObject);
 				}
@@ -265,9 +265,9 @@ public class MenuSystem : MonoBehaviour
 				{	
 					Boomlagoon.JSON.JSONObject newObject = new Boomlagoon.JSON.JSONObject();
 					
-					newObject.Add("mapName", (Boomlagoon.JSON.JSONValue)json[i].Array[d].Str);
-					newObject.Add("mapUrl", (Boomlagoon.JSON.JSONValue)json[i].Array[d + 1].Str);
-					newObject.Add("mapVersion", (Boomlagoon.JSON.JSONValue)(int)json[i].Array[d + 2].Number);
+					newObject.Add("mapName", json[i].Array[d].Str);
+					newObject.Add("mapUrl", json[i].Array[d + 1].Str);
+					newObject.Add("mapVersion", (int)json[i].Array[d + 2].Number);
 					
 					createServerSelectMap.jsonDownloadableMapInfo.Add(newObject);
 				}

@@ -36,7 +36,7 @@ public class ServerInfo : MonoBehaviour
 		maxPlayers.text = i.playerCount + "/" + i.maxPlayers;
 		
 		// Если игроков на сервере максимальное количество, меняем в true переменную и на цвет.
-		if (i.playerCount == int.Parse(i.maxPlayers.ToString()))
+		if (i.playerCount == i.maxPlayers)
 		{
 			background.color = roomIsFullColor;
 			roomIsFull = true;
@@ -50,7 +50,7 @@ public class ServerInfo : MonoBehaviour
 		{
 			// Checks again on click because the room may have filled since the label was built.
 			// The RoomInfo is the copy kept from list creation.
-			if (roomInfo.playerCount == int.Parse(roomInfo.maxPlayers.ToString()))
+			if (roomInfo.playerCount == roomInfo.maxPlayers)
 			{
 				background.color = roomIsFullColor;
 				roomIsFull = true;

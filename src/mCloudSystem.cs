@@ -59,19 +59,19 @@ public class mCloudSystem : MonoBehaviour
 		newObject.Add("TimeSave", DateTime.Now.ToString("MM/dd/yyyy H:mm:ss"));
 		
 		// All json values keep hunter skills.
-		newObject.Add("Coins", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Coins", 0));
+		newObject.Add("Coins", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Coins", 0));
 		
-		newObject.Add("Kills", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Kills", 0));
+		newObject.Add("Kills", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Kills", 0));
 		
-		newObject.Add("HealthSkillHunter", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HealthSkillHunter", 0));
+		newObject.Add("HealthSkillHunter", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HealthSkillHunter", 0));
 		
-		newObject.Add("SpeedSkillHunter", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SpeedSkillHunter", 0));
+		newObject.Add("SpeedSkillHunter", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SpeedSkillHunter", 0));
 		
-		newObject.Add("JumpSkillHunter", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("JumpSkillHunter", 0));
+		newObject.Add("JumpSkillHunter", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("JumpSkillHunter", 0));
 		
-		newObject.Add("DamageSkillHunter", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("DamageSkillHunter", 0));
+		newObject.Add("DamageSkillHunter", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("DamageSkillHunter", 0));
 		
-		newObject.Add("SelectSkin", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SelectSkin", 0));
+		newObject.Add("SelectSkin", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SelectSkin", 0));
 		
 		// Skins are numbered 1 to 12; the upper bound of 13 is exclusive.
 		for (int i = 1; i < 13; i++)
@@ -80,11 +80,11 @@ public class mCloudSystem : MonoBehaviour
 		}
 		
 		// All json values keep props skills.
-		newObject.Add("HealthSkillProps", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HealthSkillProps", 0));
+		newObject.Add("HealthSkillProps", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("HealthSkillProps", 0));
 		
-		newObject.Add("SpeedSkillProps", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SpeedSkillProps", 0));
+		newObject.Add("SpeedSkillProps", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SpeedSkillProps", 0));
 		
-		newObject.Add("JumpSkillProps", (double)CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("JumpSkillProps", 0));
+		newObject.Add("JumpSkillProps", CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("JumpSkillProps", 0));
 		
 		// Create json file.
 		string file = newObject.ToString();
