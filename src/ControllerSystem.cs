@@ -41,12 +41,12 @@ public class ControllerSystem : Photon.MonoBehaviour {
 	
 	void Start()
 	{
-		vp_Timer.In(0.1f, new vp_Timer.Callback(() =>
+		vp_Timer.In(0.1f, () =>
 		{
 			// Registration waits 0.1 s, presumably so that ControllersList.instance exists by
 			// then.
 			ControllersList.instance.AddController(photonView.viewID);
-		}));
+		});
 	}
 	
 	public void SetActiveHunter(bool isHunter, Vector3 positionHunter)

@@ -10,13 +10,13 @@ public class NGUIScrollView : MonoBehaviour
 
 	void Start()
 	{
-		vp_Timer.In(0.1f, new vp_Timer.Callback(() =>
+		vp_Timer.In(0.1f, () =>
 		{
 			// Runs after a 0.1 s delay, presumably so the scroll view has laid out its children.
 			// Children must be named by their index; with no saved value, index 3 is centered.
 			mScript.CenterOn(transform.FindChild(PlayerPrefs.GetInt(prefsName, 3).ToString()));
 			isStart = true;
-		}));
+		});
 	}
 
 	void OnEnable()

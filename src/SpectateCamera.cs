@@ -16,7 +16,7 @@ public class SpectateCamera : MonoBehaviour{
 		mTransform = transform;
 
 		OnUpdateOptions();
-		DispatcherSystem.AddEventListener ("UpdateOptions", new EventHandlerFunction (OnUpdateOptions));
+		DispatcherSystem.AddEventListener ("UpdateOptions", OnUpdateOptions);
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class nHOTween : MonoBehaviour
 	public static void AlphaTween(GameObject go, float duration, float to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		UIWidget widget = go.GetComponent<UIWidget>();
-		HOTween.To(widget, duration, new TweenParms().Prop("alpha", to, false).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(widget, duration, new TweenParms().Prop("alpha", to, false).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -28,7 +28,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -37,7 +37,7 @@ public class nHOTween : MonoBehaviour
 	public static void ColorTween(GameObject go, float duration, Color to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		UIWidget widget = go.GetComponent<UIWidget>();
-		HOTween.To(widget, duration, new TweenParms().Prop("color", to, false).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(widget, duration, new TweenParms().Prop("color", to, false).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -45,7 +45,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -54,7 +54,7 @@ public class nHOTween : MonoBehaviour
 	public static void WidthTween(GameObject go, float duration, int to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		UIWidget widget = go.GetComponent<UIWidget>();
-		HOTween.To(widget, duration, new TweenParms().Prop("width", to, false).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(widget, duration, new TweenParms().Prop("width", to, false).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -62,7 +62,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -72,7 +72,7 @@ public class nHOTween : MonoBehaviour
 	public static void HeightTween(GameObject go, float duration, int to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		UIWidget widget = go.GetComponent<UIWidget>();
-		HOTween.To(widget, duration, new TweenParms().Prop("height", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(widget, duration, new TweenParms().Prop("height", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -80,7 +80,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -89,7 +89,7 @@ public class nHOTween : MonoBehaviour
 	/// </summary>
 	public static void PositionTween(GameObject go, float duration, Vector3 to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
-		HOTween.To(go.transform, duration, new TweenParms().Prop("localPosition", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(go.transform, duration, new TweenParms().Prop("localPosition", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -97,7 +97,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -105,7 +105,7 @@ public class nHOTween : MonoBehaviour
 	/// </summary>
 	public static void RotationTween(GameObject go, float duration, Vector3 to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
-		HOTween.To(go.transform, duration, new TweenParms().Prop("localEulerAngles", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(go.transform, duration, new TweenParms().Prop("localEulerAngles", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -113,7 +113,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 		
 	/// <summary>
@@ -121,7 +121,7 @@ public class nHOTween : MonoBehaviour
 	/// </summary>
 	public static void ScaleTween(GameObject go, float duration, Vector3 to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
-		HOTween.To(go.transform, duration, new TweenParms().Prop("localScale", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(go.transform, duration, new TweenParms().Prop("localScale", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -129,7 +129,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -144,7 +144,7 @@ public class nHOTween : MonoBehaviour
 			.Prop("localScale", to.localScale, relative)
 			.Ease(anim)
 			.Delay(delay);
-		HOTween.To(go.transform, duration, parms.OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(go.transform, duration, parms.OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -152,7 +152,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 
 	/// <summary>
@@ -161,7 +161,7 @@ public class nHOTween : MonoBehaviour
 	public static void VolumeTween(GameObject go, float duration, float to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		AudioSource source = go.GetComponent<AudioSource>();
-		HOTween.To(source, duration, new TweenParms().Prop("volume", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(source, duration, new TweenParms().Prop("volume", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -169,7 +169,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 
 	/// <summary>
@@ -178,7 +178,7 @@ public class nHOTween : MonoBehaviour
 	public static void FieldOfViewTween(GameObject go, float duration, float to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		Camera cam = go.GetComponent<Camera>();
-		HOTween.To(cam, duration, new TweenParms().Prop("fieldOfView", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(cam, duration, new TweenParms().Prop("fieldOfView", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -186,7 +186,7 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 	
 	/// <summary>
@@ -195,7 +195,7 @@ public class nHOTween : MonoBehaviour
 	public static void OrthographicSizeTween(GameObject go, float duration, float to, bool relative, EaseType anim, float delay, EventDelegate.Callback finished)
 	{
 		Camera cam = go.GetComponent<Camera>();
-		HOTween.To(cam, duration, new TweenParms().Prop("orthographicSize", to, relative).Ease(anim).Delay(delay).OnComplete(new TweenDelegate.TweenCallback(() =>
+		HOTween.To(cam, duration, new TweenParms().Prop("orthographicSize", to, relative).Ease(anim).Delay(delay).OnComplete(() =>
 		{
 			if (finished != null)
 			{
@@ -203,6 +203,6 @@ public class nHOTween : MonoBehaviour
 				list.Add(new EventDelegate(finished));
 				EventDelegate.Execute(list);
 			}
-		})));
+		}));
 	}
 }

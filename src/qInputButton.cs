@@ -21,7 +21,7 @@ public class qInputButton : MonoBehaviour {
 	void Start () {
 		mGameObject = gameObject;
 
-		DispatcherSystem.AddEventListener ("UpdateOptions", new EventHandlerFunction (UpdateOptions));
+		DispatcherSystem.AddEventListener ("UpdateOptions", UpdateOptions);
 	}
 
 	void OnEnable () {
