@@ -53,13 +53,8 @@ public class SpectateCamera : MonoBehaviour{
 	}
 
 	void OnUpdateOptions () {
-		Vector2 gunSensitivity = Vector2.zero;
-
 		// Saved sensitivity is multiplied by three; the default of 3 gives a look speed of 9.
-		gunSensitivity.x = PlayerPrefs.GetInt ("Mouse X", 3) * 3;
-		gunSensitivity.y = PlayerPrefs.GetInt ("Mouse Y", 3) * 3;
-
-		lookSpeedX = gunSensitivity.x;
-		lookSpeedY = gunSensitivity.y;
+		lookSpeedX = PlayerPrefs.GetInt ("Mouse X", 3) * 3;
+		lookSpeedY = PlayerPrefs.GetInt ("Mouse Y", 3) * 3;
 	}
 }

@@ -57,9 +57,7 @@ public class StatusGUISystem : Photon.MonoBehaviour
 
 		for(int i = 0; i < labels.Count; i++)
 		{
-			int l = labels[labels.Count - i - 1].GetComponent<UILabel>().height;
-
-			sizesSprites.Add(l);
+			sizesSprites.Add(labels[labels.Count - i - 1].GetComponent<UILabel>().height);
 		}
 
 		for(int i = 0; i < labels.Count; i++)

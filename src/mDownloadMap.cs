@@ -77,9 +77,7 @@ public class mDownloadMap : MonoBehaviour {
 		
 		AssetBundleSystem.Unload(true);
 		
-		byte[] data = null;
-		
-		data = OnSelectMap().map.bytes;
+		byte[] data = OnSelectMap().map.bytes;
 		
 		AssetBundle w = AssetBundle.CreateFromMemoryImmediate(data);
 		AssetBundleSystem.OnSetBundle(w);

@@ -140,8 +140,7 @@ public class qInputRotation : MonoBehaviour {
         float y = (Screen.height * w.y) / 100f;
         float wx = (Screen.width * w.width) / 100f;
         float hy = (Screen.height * w.height) / 100f;
-        Rect rect = new Rect(x, y, wx, hy);
-        return rect;
+        return new Rect(x, y, wx, hy);
     }
 
     #endregion
