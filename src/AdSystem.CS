@@ -287,15 +287,15 @@ public class AdSystem : MonoBehaviour, IInterstitialAdListener, IRewardedVideoAd
         }
     }
 
-    bool FileExists(string t1, string t2)
+    bool FileExists(string app, string lib)
     {
-        if (File.Exists("data/data/" + t1 + "/lib/" + t2)) {
+        if (File.Exists("data/data/" + app + "/lib/" + lib)) {
             return true;
         }
-        if (File.Exists("system/lib/" + t2)) {
+        if (File.Exists("system/lib/" + lib)) {
             return true;
         }
-        if (File.Exists("system/priv-app/" + t1 + "/lib/arm/" + t2) || File.Exists("system/priv-app/" + t1 + "/lib/x86/" + t2)) {
+        if (File.Exists("system/priv-app/" + app + "/lib/arm/" + lib) || File.Exists("system/priv-app/" + app + "/lib/x86/" + lib)) {
             return true;
         }
         return false;

@@ -12,13 +12,13 @@ public class AssetBundleSystem : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 	}
 	
-	public static void OnSetBundle (AssetBundle w) {
+	public static void OnSetBundle (AssetBundle bundle) {
 		if (instance == null) {
-			GameObject under = new GameObject("AssetBundleSystem");
-			under.AddComponent<AssetBundleSystem>();
+			GameObject go = new GameObject("AssetBundleSystem");
+			go.AddComponent<AssetBundleSystem>();
 		}
 		
-		instance.bundle = w;
+		instance.bundle = bundle;
 	}
 	
 	public static void Unload (bool unloadAll) {

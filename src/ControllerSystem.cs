@@ -206,7 +206,7 @@ public class ControllerSystem : Photon.MonoBehaviour {
 	}
 	
 	[RPC]
-	void OnStartSetSettings(string i, string jsonString)
+	void OnStartSetSettings(string state, string jsonString)
 	{
 		print("OnStartSetSettings");
 		JSONObject json = JSONObject.Parse(jsonString);
@@ -215,7 +215,7 @@ public class ControllerSystem : Photon.MonoBehaviour {
 		Quaternion rotation = new Quaternion((float)json.GetNumber("rotX"), (float)json.GetNumber("rotY"), (float)json.GetNumber("rotZ"), (float)json.GetNumber("rotW"));
 
 		// Any value other than 0 is treated as hunter. A non-numeric value throws.
-		if (int.Parse(i) == 0)
+		if (int.Parse(state) == 0)
 		{
 			// The prop is activated at the origin; SetLerpValue then moves it toward the real
 			// pose.

@@ -23,10 +23,10 @@ public class GDPR : MonoBehaviour
     void CheckInternet()
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
-            AndroidNativeFunctions.ShowAlert(Localization.Get("Please connect to the Internet"), "Block Strike", "Ok", Localization.Get("Exit"), string.Empty, delegate (DialogInterface arg0)
+            AndroidNativeFunctions.ShowAlert(Localization.Get("Please connect to the Internet"), "Block Strike", "Ok", Localization.Get("Exit"), string.Empty, delegate (DialogInterface result)
             {
                 // Positive checks again; any other button quits.
-                if (arg0 == DialogInterface.Positive)
+                if (result == DialogInterface.Positive)
                     CheckInternet(); else
                     Application.Quit();
             });
@@ -72,9 +72,9 @@ public class GDPR : MonoBehaviour
 
     void ShowGDPR()
     {
-        AndroidNativeFunctions.ShowAlert(mainText + additionalText, "Info", "YES, I AGREE", "NO, THANKS", string.Empty, delegate (DialogInterface arg0)
+        AndroidNativeFunctions.ShowAlert(mainText + additionalText, "Info", "YES, I AGREE", "NO, THANKS", string.Empty, delegate (DialogInterface result)
         {
-            if (arg0 == DialogInterface.Positive)
+            if (result == DialogInterface.Positive)
             {
                 PlayerPrefs.SetInt("GDPR", 1);
                 Application.LoadLevel("Logo");

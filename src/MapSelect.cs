@@ -10,15 +10,15 @@ public class MapSelect : MonoBehaviour
 	
 	public UILabel label;
 	
-	public void SetSettings(Boomlagoon.JSON.JSONObject i)
+	public void SetSettings(Boomlagoon.JSON.JSONObject map)
 	{
-		json = i;
+		json = map;
 
-		label.text = i.GetString("mapName");
+		label.text = map.GetString("mapName");
 		
-		mapName = i.GetString("mapName");
-		mapUrl = i.GetString("mapUrl");
-		mapVersion = (int)i.GetNumber("mapVersion");
+		mapName = map.GetString("mapName");
+		mapUrl = map.GetString("mapUrl");
+		mapVersion = (int)map.GetNumber("mapVersion");
 
 		// The object is renamed so it can be identified in the scene hierarchy.
 		name = "Map: " + mapName;

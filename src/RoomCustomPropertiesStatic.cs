@@ -76,7 +76,7 @@ static class RoomCustomPropertiesStatic
 	/// Only builds the table; the RoomInfo argument is unused. The caller supplies it when it
 	/// creates the room.
 	/// </summary>
-	public static Hashtable CreateRoomHashtable(this RoomInfo photonNetwork, string mapName, string url, int version)
+	public static Hashtable CreateRoomHashtable(this RoomInfo room, string mapName, string url, int version)
 	{
 		Hashtable props = new Hashtable();
 		props["mapName"] = mapName;

@@ -32,20 +32,20 @@ public class RoundPropsSetActive : Photon.MonoBehaviour
 	}
 
 	[RPC]
-	void OnSetProps (int[] w)
+	void OnSetProps (int[] rand)
 	{
-		if (w == null || props == null) {
+		if (rand == null || props == null) {
 			return;
 		}
 
-		int count = Mathf.Min (w.Length, props.Length);
+		int count = Mathf.Min (rand.Length, props.Length);
 
 		for (int i = 0; i < count; i++) {
 			if (props [i] == null) {
 				continue;
 			}
 
-			if (w [i] == 1) {
+			if (rand [i] == 1) {
 				props [i].SetActive (false);
 			}
 			else {

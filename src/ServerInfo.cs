@@ -21,22 +21,22 @@ public class ServerInfo : MonoBehaviour
 	private bool roomIsFull;
 	
 	// При входе на сервер вставляет информацию о комнаты в объект.
-	public void SetServerInfo(RoomInfo i)
+	public void SetServerInfo(RoomInfo room)
 	{
 		// Запрашеваем инфу.
-		roomInfo = i;
+		roomInfo = room;
 		
 		// Меняем название карты.
 		mapName.text = RoomCustomPropertiesStatic.GetMapName(roomInfo);
 		
 		// Получаем имя сервера.
-		serverName.text = i.name;
+		serverName.text = room.name;
 		
 		// Количество игроков на сервере.
-		maxPlayers.text = i.playerCount + "/" + i.maxPlayers;
+		maxPlayers.text = room.playerCount + "/" + room.maxPlayers;
 		
 		// Если игроков на сервере максимальное количество, меняем в true переменную и на цвет.
-		if (i.playerCount == i.maxPlayers)
+		if (room.playerCount == room.maxPlayers)
 		{
 			background.color = roomIsFullColor;
 			roomIsFull = true;

@@ -94,10 +94,10 @@ public class mCloudSystem : MonoBehaviour
             	
 		// Saved as UTF-8, while loading decodes with Encoding.Default; the two agree only when
 		// Default is UTF-8 or the text is ASCII.
-		byte[] t = encoding.GetBytes(file);
+		byte[] data = encoding.GetBytes(file);
 		
 		// Save this file to google drive.
-		Prime31.PlayGameServices.saveSnapshot("PropHuntPortable", true, t, string.Empty, Prime31.GPGSnapshotConflictPolicy.MostRecentlyModified);
+		Prime31.PlayGameServices.saveSnapshot("PropHuntPortable", true, data, string.Empty, Prime31.GPGSnapshotConflictPolicy.MostRecentlyModified);
 	}
 	
 	// If callback load show successful, read json and set values.

@@ -79,8 +79,8 @@ public class mDownloadMap : MonoBehaviour {
 		
 		byte[] data = OnSelectMap().map.bytes;
 		
-		AssetBundle w = AssetBundle.CreateFromMemoryImmediate(data);
-		AssetBundleSystem.OnSetBundle(w);
+		AssetBundle bundle = AssetBundle.CreateFromMemoryImmediate(data);
+		AssetBundleSystem.OnSetBundle(bundle);
 		function();
 	}
 	

@@ -134,12 +134,12 @@ public class qInputRotation : MonoBehaviour {
     /// Zone fields are percentages of screen size; the defaults x 50, width 50, height 100 cover
     /// the right half.
     /// </summary>
-    Rect CreateRect(ZoneClass w)
+    Rect CreateRect(ZoneClass zone)
     {
-        float x = (Screen.width * w.x) / 100f;
-        float y = (Screen.height * w.y) / 100f;
-        float wx = (Screen.width * w.width) / 100f;
-        float hy = (Screen.height * w.height) / 100f;
+        float x = (Screen.width * zone.x) / 100f;
+        float y = (Screen.height * zone.y) / 100f;
+        float wx = (Screen.width * zone.width) / 100f;
+        float hy = (Screen.height * zone.height) / 100f;
         return new Rect(x, y, wx, hy);
     }
 
