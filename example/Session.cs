@@ -67,7 +67,7 @@ public class Session
 				if (g == null) return "no active object '" + rest + "'";
 				g.SendMessage("OnClick");
 				// As the UI kit's camera: a click on the same object within 0.35 s of the last is also a double click.
-				if (g == lastClick && Time.realtimeSinceStartup < lastClickTime + 0.35f) g.SendMessage("OnDoubleClick");
+				if (g != null && g == lastClick && Time.realtimeSinceStartup < lastClickTime + 0.35f) g.SendMessage("OnDoubleClick");
 				lastClick = g;
 				lastClickTime = Time.realtimeSinceStartup;
 				break;
